@@ -1,0 +1,76 @@
+using FENRATRA.UIGame;
+using UnityEngine;
+using FENRATRA.UIMain;
+
+namespace FENRATRA
+{
+	public class UIEV_UnlockChase
+	{
+		#region Base唯读属性
+		public static bool isActive;
+		#endregion
+
+		#region Base变数
+
+		#endregion
+
+		#region Base初始化
+		public static void Init(bool p_chase)
+		{
+			UIEV_FX.ShowMask();
+			UI3D.UnlockChase.Show();
+			UI3D.UnlockChase.Img.Font_Chase.Hide();
+			UI3D.UnlockChase.Img.Font_Deposer.Hide();
+			p_state = p_chase;
+			if (p_chase)
+				UI3D.UnlockChase.Img.Font_Chase.Show();
+			else
+				UI3D.UnlockChase.Img.Font_Deposer.Show();
+			UI3D.UnlockChase.Btn.No.E_Click = E_Click_No;
+			UI3D.UnlockChase.Btn.Yes.E_Click = E_Click_Yes;
+			isActive = true;
+		}
+		#endregion
+
+		#region Enumerator
+
+		#endregion
+		#region Coroutine
+
+		#endregion
+
+		#region 互动函式
+		public static void E_Click_No(QUALARA.UICore.Clickable p_tgt)
+		{
+			P_Cleanup();
+			if (p_state)
+			{
+				UIEV_Main.mSuccess13 = UIEV_Main.Success13.Over;
+			}
+			else
+			{
+				Raiders_FENRATRA.mRaiderTutorialStep = Raiders_FENRATRA.RaiderTutorialStep.Over;
+			}
+		}
+
+		private static void E_Click_Yes(QUALARA.UICore.Clickable p_tgt)
+		{
+			P_Cleanup();
+			SoundMgr_FENRATRA.StopSE();
+			UIEV_Result.TutorialUpGrade();
+			Game_FENRATRA.Step = Game_FENRATRA.GameStep.End;
+			Main_FENRATRA.Next_BackFromGame = Main_FENRATRA.MainStep.Main_Enter;
+		}
+		#endregion
+
+		#region 功能函式
+		private static bool p_state;
+		private static void P_Cleanup()
+		{
+			isActive = false;
+			UIEV_FX.Fade_End();
+			UI3D.UnlockChase.Hide();
+		}
+		#endregion
+	}
+}
