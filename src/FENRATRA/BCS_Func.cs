@@ -15,6 +15,6 @@ public interface ICameraSpecliallyEffect
 	/// <summary>
 	/// Takes the countdown camera settings with a position and Euler rotation.
 	/// </summary>
-	void ChangeCameraDownTime(GameCfg_BCS.Ready.CountDown.Camera_CD cameraData,Vector3 pos,Vector3 eul);
+	void ChangeCameraDownTime(GameCfg_FENRATRA.Ready.CountDown.Camera_CD cameraData,Vector3 pos,Vector3 eul);
 }
 }

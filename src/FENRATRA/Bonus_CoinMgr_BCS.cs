@@ -60,12 +60,12 @@ namespace FENRATRA
 
 		void Update(){
 			Bonus_CoinGroup_BCS candidate = null;
-			if(DevGUI_BCS.Enabled && null != Car_BCS.User){
+			if(DevGUI_BCS.Enabled && null != Car_FENRATRA.User){
 				// Takes the first group in child order within range, not the nearest.
 				foreach(var cg in Ary_Group){
 					// Gap between the car and the group's edge, e.g. center 50 away with radius 35
 					// gives 15, which is under 20, so the group is picked.
-					var k = (cg.Center - Car_BCS.User.transform.position).magnitude - cg.Radius;
+					var k = (cg.Center - Car_FENRATRA.User.transform.position).magnitude - cg.Radius;
 					if(20 > k){
 						candidate = cg;
 						break;

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using BCS_2;
 using System;
 using System.Text;
-using PibaSDKLib;
-using Joy;
 using BCS_1;
 
 using System.Collections.Generic;
@@ -161,7 +158,7 @@ public class CameraSpeciallyEffect : MonoBehaviour, ICameraSpecliallyEffect {
 		if (StartAIMissile) {
 			// WorldToScreenPoint measures y from the bottom but OnGUI measures from the top, hence
 			// the flip. The icon is centred on the player car.
-			screenPos = cameraMain.WorldToScreenPoint (CarMove_BCS.User.transform.position);
+			screenPos = cameraMain.WorldToScreenPoint (CarMove_FENRATRA.User.transform.position);
 			GUI.DrawTexture (new Rect (screenPos.x - warningSize / 2, Screen.height - screenPos.y - warningSize / 2, warningSize, warningSize), warning);
 		}
 	}
@@ -172,7 +169,7 @@ public class CameraSpeciallyEffect : MonoBehaviour, ICameraSpecliallyEffect {
 			CheckCarMissile ();
 		}
 		if (missiledRotateEnable) {
-			UserCarMissileRotation (CarMove_BCS.User.transform);
+			UserCarMissileRotation (CarMove_FENRATRA.User.transform);
 		}
 	}
 	#region 判断是否停止AI导弹攻击随即时间携程
@@ -256,7 +253,7 @@ public class CameraSpeciallyEffect : MonoBehaviour, ICameraSpecliallyEffect {
 				allowRandomtime = false;
 
 				if (Game_BCS.Step!=Game_BCS.GameStep.Win_Idle) {
-					ConfirmShootByRank (CarMove_BCS.User.Rank);
+					ConfirmShootByRank (CarMove_FENRATRA.User.Rank);
 
 				}
 				
@@ -285,13 +282,13 @@ public class CameraSpeciallyEffect : MonoBehaviour, ICameraSpecliallyEffect {
 		
 		#endregion
 		#region 根据GSC状态进一步矫正对应该攻击词的攻率
-		// Story and Free replace the ratio from the level's table. Any index failure there falls
-		// back to 0, which means no attack.
+		// Story and Free replace the ratio from the level's table, read at rank-1 (rank 1 reads
+		// the first entry). A rank outside the table keeps the mode's ratio.
 		if (Game_BCS.GameType == Game_BCS.PlayType.Story) {
 			if (rank-1>=0) {
 				if (rank-1<Value_BCS.Story.Current.Ary_AtkRatio.Length) {
 					try{
-						ratio = Value_BCS.Story.Current.Ary_AtkRatio[rank];}
+						ratio = Value_BCS.Story.Current.Ary_AtkRatio[rank-1];}
 					catch {
 						ratio=0;
 					}
@@ -304,7 +301,7 @@ public class CameraSpeciallyEffect : MonoBehaviour, ICameraSpecliallyEffect {
 				if (rank-1<Value_BCS.Free.Current.Ary_AtkRatio.Length) {
 						try{
 
-						ratio = Value_BCS.Free.Current.Ary_AtkRatio[rank];
+						ratio = Value_BCS.Free.Current.Ary_AtkRatio[rank-1];
 					} catch {
 						
 						ratio=0;
@@ -427,25 +424,25 @@ public class CameraSpeciallyEffect : MonoBehaviour, ICameraSpecliallyEffect {
 		StartAIMissile = false;
 		// A shield blocks the slowdown, stun and spin, but the hit effect and explosion sound
 		// still play.
-		if (!CarMove_BCS.User.Shield.Enable)
+		if (!CarMove_FENRATRA.User.Shield.Enable)
 		{
-			if ( CarMove_BCS.User.isBoost )
-				CarMove_BCS.User.Boost( false );
+			if ( CarMove_FENRATRA.User.isBoost )
+				CarMove_FENRATRA.User.Boost( false );
 		
 			// Slows the car to 10% of its basic top speed.
-			CarMove_BCS.User.Slowdown(CarMove_BCS.User.Speed_Basic.Top*0.1f,1000,false);
-			CarMove_BCS.User.playAnimation("chara_underattack",false);
+			CarMove_FENRATRA.User.Slowdown(CarMove_FENRATRA.User.Speed_Basic.Top*0.1f,1000,false);
+			CarMove_FENRATRA.User.playAnimation("chara_underattack",false);
 			SoundMgr_BCS.playSE("drift",false);
-			FX_Mgr.playFX(typeof(FX_Bonus),"fx_stun",CarMove_BCS.User.transform,Vector3.zero);
+			FX_Mgr.playFX(typeof(FX_Bonus),"fx_stun",CarMove_FENRATRA.User.transform,Vector3.zero);
 			SoundMgr_BCS.playSE("gamestun",false);
 			FX_Screen.Dis_SpeedLine_Disappear();
 			missiledRotateEnable = true;
 			// The pre-hit rotation is saved so the spin ends exactly where it began.
-			missiledRotateEulerAngles = CarMove_BCS.User.transform.localEulerAngles;
+			missiledRotateEulerAngles = CarMove_FENRATRA.User.transform.localEulerAngles;
 			missiledRotateCurrentAngle = 0;
 			currentRotateSpeed = missiledRotateSpeed01;
 		}
-		Transform tf = FX_Mgr.playFX(typeof(FX_AutoRelease),"fx_hit",CarMove_BCS.User.transform,Vector3.forward+Vector3.up);
+		Transform tf = FX_Mgr.playFX(typeof(FX_AutoRelease),"fx_hit",CarMove_FENRATRA.User.transform,Vector3.forward+Vector3.up);
 		tf.GetComponent<FX_AutoRelease>().Type="fx_hit";
 		
 		SoundMgr_BCS.playSE("explosion",false);
@@ -642,7 +639,7 @@ public class CameraSpeciallyEffect : MonoBehaviour, ICameraSpecliallyEffect {
 		bool boostNegEff = false;
 		if (Tutorial_BCS.isTutorial&&Tutorial_BCS.RaceTurtorialEnd) {
 
-		} else if (CarMove_BCS.User.GetSpeedBoos.isDashSkid) {
+		} else if (CarMove_FENRATRA.User.GetSpeedBoos.isDashSkid) {
 			SoundMgr_BCS.playSE("boostskid",false);
 		} else {
 			SoundMgr_BCS.playSE("boost",false);
@@ -706,7 +703,7 @@ public class CameraSpeciallyEffect : MonoBehaviour, ICameraSpecliallyEffect {
 	{
 		// Offsets are relative to the first sampled point of the default route, so these views
 		// follow the track's start.
-		Vector3 tempPos=Route_BCS.Default.RouteData.Sampled.getPosition(0)+pos;
+		Vector3 tempPos=Route_FENRATRA.Default.RouteData.Sampled.getPosition(0)+pos;
 		if (cameraMain == null) {
 			cameraMain=QUALARA.GO_QUALARA.Find(CAMERANAME).GetComponent<Camera>();
 		}
@@ -731,7 +728,7 @@ public class CameraSpeciallyEffect : MonoBehaviour, ICameraSpecliallyEffect {
 	/// <param name="cameraData">Camera_CD</param>
 	/// <param name="pos">Position.</param>
 	/// <param name="eul">Eul.</param>
-	public void ChangeCameraDownTime(GameCfg_BCS.Ready.CountDown.Camera_CD cameraData,Vector3 pos,Vector3 eul)
+	public void ChangeCameraDownTime(GameCfg_FENRATRA.Ready.CountDown.Camera_CD cameraData,Vector3 pos,Vector3 eul)
 	{
 		if (cameraMain == null) {
 			cameraMain=QUALARA.GO_QUALARA.Find(CAMERANAME).GetComponent<Camera>();

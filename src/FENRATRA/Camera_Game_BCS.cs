@@ -1,8 +1,6 @@
 using UnityEngine;
-using BCS_2;
 using QUALARA;
 using Sys;
-using Math_QUALARA;
 
 using System.Collections.Generic;
 
@@ -16,7 +14,7 @@ public class Camera_Game_BCS : Sys.Camera_Game
 		/// <summary>
 		/// 玩家参照物的引用，负责提供角度和位置
 		/// </summary>
-		public CarMove_BCS CarMove;
+		public CarMove_FENRATRA CarMove;
 
 
 		private static Camera_Game_BCS m_Instance;//实例

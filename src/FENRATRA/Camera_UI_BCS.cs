@@ -1,5 +1,4 @@
 using UnityEngine;
-using BCS_2;
 using Sys;
 using QUALARA;
 
@@ -53,7 +52,7 @@ public class Camera_UI_BCS : Sys.MonoBase
 				m_Redraw = false;
 				
 				// The text only changes when Disp is nonzero, but m_Redraw is cleared either way.
-				if( GameCfg_BCS.Debug_Cfg.FPS.Disp != 0 )
+				if( GameCfg_FENRATRA.Debug_Cfg.FPS.Disp != 0 )
 				{
 					m_TM.text = "FPS:" + m_FPS.FPS.ToString( "F1" ) + "    " + m_ExtraOSD;
 				}

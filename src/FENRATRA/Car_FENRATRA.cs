@@ -21,7 +21,7 @@ namespace FENRATRA
             /// <summary>
             /// The entry at index i describes the car at Ary_Cars[i].
             /// </summary>
-            public static List<Value_FENRATRA.AiCarData> List_AI = new List<Value_FENRATRA.AiCarData>();
+            public static List<Value_BCS.AiCarData> List_AI = new List<Value_BCS.AiCarData>();
         }
 
         /// <summary>
@@ -566,7 +566,7 @@ namespace FENRATRA
                         return true;
                     }
                     if ( -1 == name_lc.IndexOf( "group" ) ) {
-                        Debug_FENRATRA.LogWarning("Unknown car node: "+p_tf.name);
+                        Debug_BCS.LogWarning("Unknown car node: "+p_tf.name);
                     }
                 }
                 return true;
@@ -600,7 +600,7 @@ namespace FENRATRA
                     // Only merged nodes with a renderer get their UVs adjusted; shadow nodes do
                     // not.
                     if ( null != p_tf.renderer && box ) {
-                        GRT_Car_FENRATRA.AdjustUV(p_tf, p3);
+                        GRT_Car_BCS.AdjustUV(p_tf, p3);
                     }
                     break;
             }
@@ -716,13 +716,13 @@ namespace FENRATRA
         {
         }
 
-        public static void loadConfig(Value_FENRATRA.AiCarData[] p_ary)
+        public static void loadConfig(Value_BCS.AiCarData[] p_ary)
         {
             // List_AI is replaced, not appended to.
             LoadInfo.List_AI.Clear();
             LoadInfo.List_AI.AddRange(p_ary);
-            GRT_Car_FENRATRA.Init(p_ary);
-            GRT_Car_FENRATRA.End();
+            GRT_Car_BCS.Init(p_ary);
+            GRT_Car_BCS.End();
             GRT_NPC_FENRATRA.Init();
             GRT_NPC_FENRATRA.End();
             initMtrl();
@@ -799,7 +799,7 @@ namespace FENRATRA
             m_Ary_Cars[UserCar] = tmp;
             P_adjustScale(tmp);
 
-            Game_FENRATRA.Count_Car = cnt ;
+            Game_BCS.Count_Car = cnt ;
 
             P_loadNPC( p_stage.Obstacle );
             Transform tfObstacle = GO_QUALARA.Find("/NPC");
@@ -856,7 +856,7 @@ namespace FENRATRA
                 GO_QUALARA.destroyChildren(tf_Obst);
             }
 
-            int gm = (int)Game_FENRATRA.GameMode;
+            int gm = (int)Game_BCS.GameMode;
 
             // A game mode outside Ary_Mode, or one switched off there, leaves /NPC empty.
             if ( gm < 0 || gm >= GameCfg_FENRATRA.Npc.Config.Ary_Mode.Length ) {
@@ -867,7 +867,7 @@ namespace FENRATRA
                 return;
             }
 
-            if (!Tutorial_FENRATRA.isTutorial)
+            if (!Tutorial_BCS.isTutorial)
             {
                 for (int i = 0; i < p_cnt; i++)
                 {
@@ -925,11 +925,11 @@ namespace FENRATRA
 
             cfg.Apply(cm.Speed_Basic, cm.Speed_Boost);
             // If Top is in metres per second, multiplying by 3.6 shows km/h, so 50 shows as 180.
-            DevGUI_Speed_FENRATRA.Value = cm.Speed_Basic.Top * 3.6f;
+            DevGUI_Speed_BCS.Value = cm.Speed_Basic.Top * 3.6f;
             float times = GameCfg_FENRATRA.Car.Boost_Time;
-            if ( Player_FENRATRA.me.Skill_Type == SkillType_FENRATRA.BoostLifeTime) {
+            if ( Player_BCS.me.Skill_Type == SkillType_BCS.BoostLifeTime) {
                 // Skill_Add is a percentage: Boost_Time 3 with Skill_Add 20 gives 3.6.
-                times = times * (1 + Player_FENRATRA.me.Skill_Add * 0.01f);
+                times = times * (1 + Player_BCS.me.Skill_Add * 0.01f);
             }
 
             cm.Speed_Boost.KeepLimit = times;
@@ -946,7 +946,7 @@ namespace FENRATRA
             if ( p_idx < LoadInfo.List_AI.Count ) {
                 model = LoadInfo.List_AI[p_idx].Model;
             } else {
-                model = Chara_FENRATRA.getArtName_DesignOrder(Player_FENRATRA.me.Data.Selected);
+                model = Chara_BCS.getArtName_DesignOrder(Player_BCS.me.Data.Selected);
             }
 
             P_LoadAB(p_idx, "chara/", model, m_Ary_AB_Car, m_Ary_GO_Car, m_Ary_Filename_Car);
@@ -1023,7 +1023,7 @@ namespace FENRATRA
             }
             // The collider is kept but disabled.
             sc.enabled = false;
-            if (!Tutorial_FENRATRA.isTutorial) {
+            if (!Tutorial_BCS.isTutorial) {
                 cm.Lane = eA + UnityEngine.Random.value * (eZ - eA);
                 cm.LR = UnityEngine.Random.Range(-0.4f, 0.4f);
             }
@@ -1052,7 +1052,7 @@ namespace FENRATRA
             if ( null != p_ary_ab[p_idx] ) {
                 p_ary_ab[p_idx].Unload(true);
                 p_ary_ab[p_idx] = null;
-                Debug_FENRATRA.LogError("Car AB exist.");
+                Debug_BCS.LogError("Car AB exist.");
             }
             // Looks for a bundle already opened under this name in any slot. On a hit, the asset
             // is instantiated from that bundle instead of being loaded again.
@@ -1203,8 +1203,8 @@ namespace FENRATRA
         public static void Retire(int p_idx)
         {
             // AI missile entries are keyed by the car index as a string.
-            if (CarAICtr_FENRATRA.aIMissileDic.ContainsKey(p_idx.ToString())){
-                CarAICtr_FENRATRA.aIMissileDic.Remove(p_idx.ToString());
+            if (CarAICtr_BCS.aIMissileDic.ContainsKey(p_idx.ToString())){
+                CarAICtr_BCS.aIMissileDic.Remove(p_idx.ToString());
             }
 
             // The slot is cleared before the car is destroyed, so later loops over Ary_Cars must
@@ -1214,7 +1214,7 @@ namespace FENRATRA
             car.Unload();
            QUALARA.GO_QUALARA.Destroy(car.gameObject);
             // The car count drops before the ranking is refreshed.
-            Game_FENRATRA.Count_Car -- ;
+            Game_BCS.Count_Car -- ;
             Rule_Rank_FENRATRA.Update();
         }  // public static void Retire(int p_idx)
 

@@ -35,8 +35,8 @@ namespace FENRATRA
 			GUILayout.EndHorizontal();
 			
 			// Written only when the value changed, and only if a user car exists.
-			if (o != m_Scale && null != Car_BCS.User)
-				Car_BCS.User.transform.localScale = new Vector3(m_Scale, m_Scale, m_Scale);
+			if (o != m_Scale && null != Car_FENRATRA.User)
+				Car_FENRATRA.User.transform.localScale = new Vector3(m_Scale, m_Scale, m_Scale);
 			P_Draw_Common(height);
 		}
 	}

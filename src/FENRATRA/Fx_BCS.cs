@@ -2,14 +2,11 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using ACS;//Application Common Script
 using FENRATRA;//Battle Common Script
 
 using QUALARA;//Common Runtime Script
 using FUI;//Future UI
 
-using Rand_=QUALARA.Rand_QUALARA;
-using CSR=QUALARA.CSR_QUALARA;
 
 namespace FENRATRA
 {

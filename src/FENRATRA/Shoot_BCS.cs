@@ -585,8 +585,8 @@ namespace FENRATRA
         /// </summary>
         public static void ShootEndCreatCam()
         {
-            CarMove_BCS.User.SlopeGameOver();
-            Transform parent = CarMove_BCS.User.transform;
+            CarMove_FENRATRA.User.SlopeGameOver();
+            Transform parent = CarMove_FENRATRA.User.transform;
             Transform transform1 = GO_QUALARA.New("CameraControl", parent);
             transform1.localPosition = Vector3.zero;
             transform1.localEulerAngles = Vector3.zero;

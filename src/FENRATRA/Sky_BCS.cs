@@ -26,7 +26,7 @@ namespace FENRATRA
             }
 
             GameObject o = GO_QUALARA.LoadAB_fromResources(
-                "BCS/AB/" + Path_QUALARA.PlatformDir + "fx/game/skyball", out ab);
+                "BCS/AB/" + Path_QUALARA.PlatformDir + "fx/game/skyball", ref ab);
 
             if (null == o)
             {

@@ -2,7 +2,7 @@ namespace FENRATRA
 {
 	public class UIEV_About
 	{
-		public static MessageData_BCS Msg;
+		public static MessageData_FENRATRA Msg;
 
 		public static Main_BCS.MainStep Step_Back { get; set; }
 

@@ -81,12 +81,12 @@ public class UIEV_BuyG
 	{
 		int m_grade = P_calcMinPay();
 		int val = AndroidStatic.getRecharge_Gold(m_grade);
-		if(Player_FENRATRA.me.Data.getFCD_Gold(m_grade) == 0)
+		if(Player_BCS.me.Data.getFCD_Gold(m_grade) == 0)
 		{
-			 Player_FENRATRA.me.Data.setFCD_Gold(m_grade,1);
+			 Player_BCS.me.Data.setFCD_Gold(m_grade,1);
 			 val *= 2;
 		}
-		Player_FENRATRA.me.Data.Gold += val; 
+		Player_BCS.me.Data.Gold += val; 
 	}
 	static int P_calcMinPay()
 	{
@@ -95,14 +95,14 @@ public class UIEV_BuyG
 		for(i = 0; i < cnt; i++)
 		{
 			int val = AndroidStatic.getRecharge_Gold(i);
-			if(Player_FENRATRA.me.Data.getFCD_Gold(i) == 0)
+			if(Player_BCS.me.Data.getFCD_Gold(i) == 0)
 			{
 				val *= 2;
 			}
 			
 			if(m_Need <= val)
 			{
-				Debug_FENRATRA.Log("最小充值档："+i);
+				Debug_BCS.Log("最小充值档："+i);
 				return i;
 			}
 		}

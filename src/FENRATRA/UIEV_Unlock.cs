@@ -1,4 +1,3 @@
-using FENRATRA.UIGame;
 using UnityEngine;
 
 namespace FENRATRA
@@ -9,13 +8,13 @@ namespace FENRATRA
 		{
 			get
 			{
-				unLockBool = Perfs_FENRATRA.GetInt("b-u");
+				unLockBool = Perfs_BCS.GetInt("b-u");
 				return unLockBool;
 			}
 			set
 			{
 				unLockBool = value;
-				Perfs_FENRATRA.SetInt("b-u", unLockBool);
+				Perfs_BCS.SetInt("b-u", unLockBool);
 			}
 		}
 		private static int unLockBool;
@@ -78,11 +77,11 @@ namespace FENRATRA
 
 		public static void UnlockCallback()
 		{
-			int maxChapter = Player_FENRATRA.me.Record.Chapter_getMaxUnlocked();
+			int maxChapter = Player_BCS.me.Record.Chapter_getMaxUnlocked();
 
 			mUnLockBool = 1;
-			Player_FENRATRA.me.Data.Unlock_Free = 1;
-			Player_FENRATRA.me.Data.Unlock_Story = 1;
+			Player_BCS.me.Data.Unlock_Free = 1;
+			Player_BCS.me.Data.Unlock_Story = 1;
 
 			if (E_End_Once != null)
 			{
@@ -92,13 +91,13 @@ namespace FENRATRA
 
 			Raiders_FENRATRA.RecordOpenPur();
 
-			Player_FENRATRA.me.Data.Gold += 120000;
-			MessageS_FENRATRA.Add(new MessageData_FENRATRA(MessageDescrip_FENRATRA.Obtain_Unlock, new object[] { MessageBonusType_FENRATRA.Gold, 120000 }));
+			Player_BCS.me.Data.Gold += 120000;
+			MessageS_FENRATRA.Add(new MessageData_FENRATRA(MessageDescrip_BCS.Obtain_Unlock, new object[] { MessageBonusType_BCS.Gold, 120000 }));
 			if (maxChapter < 2)
 			{   //解锁追顶
-				MessageS_FENRATRA.Add(new MessageData_FENRATRA(MessageDescrip_FENRATRA.ChaseReady_1, new object[] { }));
-				MessageS_FENRATRA.Add(new MessageData_FENRATRA(MessageDescrip_FENRATRA.ChaseReady_2, new object[] { }));
-				MessageS_FENRATRA.Add(new MessageData_FENRATRA(MessageDescrip_FENRATRA.ChaseReady_3, new object[] { }));
+				MessageS_FENRATRA.Add(new MessageData_FENRATRA(MessageDescrip_BCS.ChaseReady_1, new object[] { }));
+				MessageS_FENRATRA.Add(new MessageData_FENRATRA(MessageDescrip_BCS.ChaseReady_2, new object[] { }));
+				MessageS_FENRATRA.Add(new MessageData_FENRATRA(MessageDescrip_BCS.ChaseReady_3, new object[] { }));
 			}
 			MessageS_FENRATRA.Begin(m_InGame);
 		}

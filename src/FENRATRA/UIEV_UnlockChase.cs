@@ -1,6 +1,4 @@
-using FENRATRA.UIGame;
 using UnityEngine;
-using FENRATRA.UIMain;
 
 namespace FENRATRA
 {
@@ -56,10 +54,10 @@ namespace FENRATRA
 		private static void E_Click_Yes(QUALARA.UICore.Clickable p_tgt)
 		{
 			P_Cleanup();
-			SoundMgr_FENRATRA.StopSE();
+			SoundMgr_BCS.StopSE();
 			UIEV_Result.TutorialUpGrade();
-			Game_FENRATRA.Step = Game_FENRATRA.GameStep.End;
-			Main_FENRATRA.Next_BackFromGame = Main_FENRATRA.MainStep.Main_Enter;
+			Game_BCS.Step = Game_BCS.GameStep.End;
+			Main_BCS.Next_BackFromGame = Main_BCS.MainStep.Main_Enter;
 		}
 		#endregion
 

@@ -4,7 +4,6 @@ using System;
 
 using UnityEngine;
 using QUALARA;
-using UITool;
 
 using D_Node_TF = QUALARA.GO_QUALARA.Delegate.D_Node_TF;
 

@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using QUALARA;
+
+namespace FENRATRA
+{
+	/// <summary>
+	/// Game values: the free-play tables and the story levels (each level's AI cars, stage and
+	/// attack chances), loaded from Path_Story.
+	/// </summary>
+	public class Value_BCS
+	{
+		public const string Path_Story = "BCS/Config/Common/Value/story";
+
+		public class AiCarData
+		{
+			/// <summary>Art name of the car's model, "chaNNN".</summary>
+			public string Model;
+			/// <summary>Picks the speeds in CarCfg_FENRATRA.Load_AI.</summary>
+			public int AiType;
+		}
+
+		public class StoryData
+		{
+			/// <summary>The AI's attack chance by the user's rank, first entry for rank 1.</summary>
+			public float[] Ary_AtkRatio;
+			public AiCarData[] Ary_AI;
+			public Stage_FENRATRA Stage;
+		}
+
+		public class StoryValue
+		{
+			public List<StoryData> List_Level = new List<StoryData>();
+			/// <summary>The level being played; Load sets the first one.</summary>
+			public StoryData Current;
+		}
+
+		public static Value_Free_BCS Free = new Value_Free_BCS();
+		public static StoryValue Story = new StoryValue();
+
+		/// <summary>
+		/// Each &lt;level&gt; holds &lt;atk-ratio&gt;0.1,0.2&lt;/atk-ratio&gt;,
+		/// &lt;obstacle&gt;4&lt;/obstacle&gt; and one &lt;ai model="cha002" type="1"/&gt; per AI car.
+		/// </summary>
+		public static void Load()
+		{
+			StringBuilder sb = new StringBuilder();
+			String_QUALARA.Load_FromResources(Path_Story, sb);
+			iXmlNode_QUALARA xn = new XmlReader_QUALARA().Parse(sb).children("level");
+			Story = new StoryValue();
+			for (int i = 0; i < xn.length(); ++i) {
+				iXmlNode_QUALARA xl = xn.eq(i);
+				StoryData data = new StoryData();
+				data.Ary_AtkRatio = Array.ConvertAll(xl.children("atk-ratio").text().Split(','), float.Parse);
+				data.Stage = new Stage_FENRATRA();
+				data.Stage.Obstacle = Xml_QUALARA.parseText_Int(xl.children("obstacle"));
+				iXmlNode_QUALARA xa = xl.children("ai");
+				data.Ary_AI = new AiCarData[xa.length()];
+				for (int j = 0; j < data.Ary_AI.Length; ++j) {
+					data.Ary_AI[j] = new AiCarData();
+					data.Ary_AI[j].Model = xa.eq(j).attr("model");
+					data.Ary_AI[j].AiType = xa.eq(j).attr_Int("type");
+				}
+				Story.List_Level.Add(data);
+			}
+			Story.Current = Story.List_Level[0];
+		}
+	}
+}
