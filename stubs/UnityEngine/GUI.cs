@@ -10,9 +10,6 @@ namespace UnityEngine
 		public static int depth { get; set; }
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, Texture image) { }
-		public static void Box(Rect position, string text) { }
 		public static bool Button(Rect position, string text) { return Engine.P_Pressed(text); }
 		public static bool Button(Rect position, Texture image) { return false; }
 		public static void DrawTexture(Rect position, Texture image) { }
@@ -33,12 +30,8 @@ namespace UnityEngine
 
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void EndVertical() { }
 		public static void Space(float pixels) { }
 
-		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static void Box(string text, params GUILayoutOption[] options) { }
 		public static bool Button(string text, params GUILayoutOption[] options) { return Engine.P_Pressed(text); }
 		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { func(id); return screenRect; }
 	}

@@ -177,16 +177,6 @@ namespace UnityEngine
 			if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
 			return P_Norm(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 		}
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float d = Dot(a, b);
-			if (d < 0f) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
-			if (d > 0.9995f) return Lerp(a, b, t);
-			double th = Math.Acos(d), s = Math.Sin(th);
-			float ka = (float)(Math.Sin((1 - t) * th) / s), kb = (float)(Math.Sin(t * th) / s);
-			return new Quaternion(a.x * ka + b.x * kb, a.y * ka + b.y * kb, a.z * ka + b.z * kb, a.w * ka + b.w * kb);
-		}
 	}
 
 	public struct Matrix4x4
@@ -206,7 +196,6 @@ namespace UnityEngine
 		}
 		public float this[int row, int column] { get { return this[row + column * 4]; } set { this[row + column * 4] = value; } }
 
-		public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
 		public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
 
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
@@ -222,18 +211,9 @@ namespace UnityEngine
 			Func<int, float> row = i => a[i, 0] * v.x + a[i, 1] * v.y + a[i, 2] * v.z + a[i, 3] * v.w;
 			return new Vector4(row(0), row(1), row(2), row(3));
 		}
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			Vector4 r = this * new Vector4(p.x, p.y, p.z, 1f);
-			return r.w != 0f ? new Vector3(r.x / r.w, r.y / r.w, r.z / r.w) : (Vector3)r;
-		}
 		public Vector3 MultiplyPoint3x4(Vector3 p)
 		{
 			return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
-		}
-		public Vector3 MultiplyVector(Vector3 p)
-		{
-			return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z, m10 * p.x + m11 * p.y + m12 * p.z, m20 * p.x + m21 * p.y + m22 * p.z);
 		}
 		public static Matrix4x4 TRS(Vector3 t, Quaternion q, Vector3 s)
 		{
@@ -339,16 +319,11 @@ namespace UnityEngine
 			if (orig - current > 0f == r > orig) { r = orig; currentVelocity = (r - orig) / deltaTime; }
 			return r;
 		}
-		public static bool Approximately(float a, float b) { return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.121039E-44f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 	}
 
 	public static class Random
 	{
 		static System.Random s_Rand = new System.Random();
-		static int s_Seed;
-		public static int seed { get { return s_Seed; } set { s_Seed = value; s_Rand = new System.Random(value); } }
 		public static float value { get { return (float)s_Rand.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (max - min) * (float)s_Rand.NextDouble(); }
 		// max is excluded (min returned when max <= min)

@@ -20,7 +20,6 @@ namespace UnityEngine
 			get { Component c = this as Component; return c != null ? c.gameObject.m_Name : m_Name; }
 			set { Component c = this as Component; if (c != null) c.gameObject.m_Name = value; else m_Name = value; }
 		}
-		public int GetInstanceID() { return m_Id; }
 
 		static bool P_Null(Object o) { return (object)o == null || o.m_Destroyed; }
 		public static bool operator ==(Object a, Object b)
@@ -69,8 +68,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Engine.P_Destroy(obj); }
 		public static void Destroy(Object obj, float t) { if (t <= 0f) Destroy(obj); else Engine.P_DestroyLater(obj, Time.time + t); }
-		public static void DestroyImmediate(Object obj) { Engine.P_Destroy(obj); }
-		public static void DontDestroyOnLoad(Object target) { }
 	}
 
 	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
@@ -256,7 +253,6 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { Engine.P_StopCo(this, c => c.m_Routine == routine); }
 		public void StopCoroutine(Coroutine routine) { Engine.P_StopCo(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Engine.P_StopCo(this, c => c.m_Method == methodName); }
-		public void StopAllCoroutines() { Engine.P_StopCo(this, c => true); }
 
 		internal override void P_Added()
 		{
@@ -290,7 +286,6 @@ namespace UnityEngine
 	}
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }
 	}
 

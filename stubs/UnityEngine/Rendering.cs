@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, Default = 7 }
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	public class Camera : Behaviour
@@ -139,11 +138,6 @@ namespace UnityEngine
 		public TextureFormat format { get; private set; }
 		Color[] P_Px { get { return m_Pixels ?? (m_Pixels = new Color[Math.Max(0, m_Width * m_Height)]); } }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) P_Px[y * m_Width + x] = c; }
-		public Color GetPixel(int x, int y)
-		{
-			if (m_Pixels == null || m_Width == 0 || m_Height == 0) return Color.clear;
-			return m_Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)];
-		}
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public bool Resize(int width, int height) { m_Width = width; m_Height = height; m_Pixels = null; return true; }
@@ -180,14 +174,13 @@ namespace UnityEngine
 
 	public sealed class Mesh : Object
 	{
-		Vector3[] m_V = new Vector3[0], m_N = new Vector3[0];
+		Vector3[] m_V = new Vector3[0];
 		Vector2[] m_UV = new Vector2[0], m_UV2 = new Vector2[0];
 		Color[] m_C = new Color[0];
 		int[][] m_Tris = { new int[0] };
 
 		public Mesh() { }
 		public Vector3[] vertices { get { return (Vector3[])m_V.Clone(); } set { m_V = (Vector3[])value.Clone(); } }
-		public Vector3[] normals { get { return (Vector3[])m_N.Clone(); } set { m_N = (Vector3[])value.Clone(); } }
 		public Vector2[] uv { get { return (Vector2[])m_UV.Clone(); } set { m_UV = (Vector2[])value.Clone(); } }
 		// Unity 4: uv1 and uv2 are both the second UV set
 		public Vector2[] uv1 { get { return uv2; } set { uv2 = value; } }
@@ -198,23 +191,20 @@ namespace UnityEngine
 			get { var r = new List<int>(); foreach (int[] t in m_Tris) r.AddRange(t); return r.ToArray(); }
 			set { m_Tris = new[] { (int[])value.Clone() }; }
 		}
-		public int vertexCount { get { return m_V.Length; } }
 		public void Clear()
 		{
-			m_V = new Vector3[0]; m_N = new Vector3[0]; m_UV = new Vector2[0]; m_UV2 = new Vector2[0]; m_C = new Color[0];
+			m_V = new Vector3[0]; m_UV = new Vector2[0]; m_UV2 = new Vector2[0]; m_C = new Color[0];
 			m_Tris = new[] { new int[0] };
 		}
-		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
 
 		// concatenates the meshes, their vertices moved by each instance's matrix
 		public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true); }
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { CombineMeshes(combine, mergeSubMeshes, true); }
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
 		{
-			var v = new List<Vector3>(); var n = new List<Vector3>(); var uv = new List<Vector2>(); var uv2 = new List<Vector2>();
+			var v = new List<Vector3>(); var uv = new List<Vector2>(); var uv2 = new List<Vector2>();
 			var c = new List<Color>(); var tris = new List<int[]>();
-			bool hasN = false, hasUV = false, hasUV2 = false, hasC = false;
+			bool hasUV = false, hasUV2 = false, hasC = false;
 			foreach (CombineInstance ci in combine)
 			{
 				Mesh m = ci.mesh;
@@ -222,7 +212,6 @@ namespace UnityEngine
 				int off = v.Count, cnt = m.m_V.Length;
 				Matrix4x4 mx = useMatrices ? ci.transform : Matrix4x4.identity;
 				foreach (Vector3 p in m.m_V) v.Add(mx.MultiplyPoint3x4(p));
-				hasN |= P_Add(n, m.m_N, cnt, x => mx.MultiplyVector(x).normalized);
 				hasUV |= P_Add(uv, m.m_UV, cnt, x => x);
 				hasUV2 |= P_Add(uv2, m.m_UV2, cnt, x => x);
 				hasC |= P_Add(c, m.m_C, cnt, x => x);
@@ -232,7 +221,6 @@ namespace UnityEngine
 			}
 			Clear();
 			m_V = v.ToArray();
-			if (hasN) m_N = n.ToArray();
 			if (hasUV) m_UV = uv.ToArray();
 			if (hasUV2) m_UV2 = uv2.ToArray();
 			if (hasC) m_C = c.ToArray();
@@ -248,7 +236,7 @@ namespace UnityEngine
 
 		internal void P_CopyFrom(Mesh s)
 		{
-			m_V = (Vector3[])s.m_V.Clone(); m_N = (Vector3[])s.m_N.Clone(); m_UV = (Vector2[])s.m_UV.Clone();
+			m_V = (Vector3[])s.m_V.Clone(); m_UV = (Vector2[])s.m_UV.Clone();
 			m_UV2 = (Vector2[])s.m_UV2.Clone(); m_C = (Color[])s.m_C.Clone();
 			m_Tris = Array.ConvertAll(s.m_Tris, t => (int[])t.Clone());
 		}
@@ -301,13 +289,11 @@ namespace UnityEngine
 		public Font font { get; set; }
 		public float characterSize { get; set; } = 1f;
 		public Color color { get; set; } = Color.white;
-		public TextAnchor anchor { get; set; }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 	}
 	public sealed class BoxCollider : Collider
 	{
@@ -360,9 +346,6 @@ namespace UnityEngine
 			m_Playing = animation;
 			return true;
 		}
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public bool IsPlaying(string name) { return isPlaying && m_Playing == name; }
 		public void Stop() { m_Playing = null; }
 		public void Stop(string name) { if (m_Playing == name) Stop(); }
 	}

@@ -74,7 +74,6 @@ namespace UnityEngine
 		}
 		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount { get { return m_Children.Count; } }
-		public Transform GetChild(int index) { return m_Children[index]; }
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
 		// relative path of child names, e.g. "Body/Wheel_FL"; inactive children are found too
@@ -92,8 +91,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
-		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
