@@ -35,7 +35,9 @@ namespace Game.Tests
 			var st = GO_QUALARA.New("Stage", null);
 			GO_QUALARA.New("Cars", st);
 			GO_QUALARA.New("CarMoveTarget", st);
-			GO_QUALARA.New("CarCameraRig", GO_QUALARA.New("Cameras", null)).gameObject.AddComponent<AutoCam>();
+			var rig = GO_QUALARA.New("CarCameraRig", GO_QUALARA.New("Cameras", null));
+			GO_QUALARA.New("Camera_Main", GO_QUALARA.New("Pivot", rig)).gameObject.AddComponent<Camera>();
+			rig.gameObject.AddComponent<AutoCam>();
 			var csp = GO_QUALARA.New("CSP_3", st);
 			csp.position = CSP_3;
 			csp.gameObject.AddComponent<CarStartPosition_FENRATRA>();
