@@ -18,7 +18,7 @@ namespace UnityEngine
 		static List<string> s_PressNext = new List<string>(), s_PressNow = new List<string>();
 		static Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 
-		// One frame: Start (not yet started), Update, due coroutines, LateUpdate, OnGUI; then time advances by 1/30 s.
+		// One frame: Start (not yet started), Update, due coroutines, OnGUI; then time advances by 1/30 s.
 		public static void Frame()
 		{
 			s_PressNow = s_PressNext;
@@ -26,7 +26,6 @@ namespace UnityEngine
 			MonoBehaviour[] all = s_Behaviours.ToArray();
 			foreach (MonoBehaviour b in all)
 				if (!b.m_Started && P_Live(b)) { b.m_Started = true; P_Msg(b, "Start"); }
-			P_Pass(all, "FixedUpdate");
 			P_Pass(all, "Update");
 			foreach (Coroutine c in s_Coroutines.ToArray())
 			{
@@ -35,7 +34,6 @@ namespace UnityEngine
 				bool due = c.m_Wait != null ? c.m_Wait.m_Done : c.m_Until >= 0f ? Time.time >= c.m_Until : Time.frameCount > c.m_Frame;
 				if (due) P_Step(c);
 			}
-			P_Pass(all, "LateUpdate");
 			P_Pass(all, "OnGUI");
 			foreach (var kv in s_Later.ToArray())
 				if (Time.time >= kv.Value) { s_Later.Remove(kv); P_Destroy(kv.Key); }
@@ -73,19 +71,19 @@ namespace UnityEngine
 		}
 
 		// Unity messages: the method of that name declared nearest to the object's own type, private or not
-		internal static MethodInfo P_Find(System.Type type, string name, int args)
+		static MethodInfo P_Find(System.Type type, string name)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name + ":" + args;
+			string key = type.AssemblyQualifiedName + ":" + name;
 			MethodInfo m;
 			if (s_Methods.TryGetValue(key, out m)) return m;
 			for (System.Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (mi.Name == name && mi.GetParameters().Length == args && !mi.ContainsGenericParameters) { m = mi; break; }
+					if (mi.Name == name && mi.GetParameters().Length == 0 && !mi.ContainsGenericParameters) { m = mi; break; }
 			return s_Methods[key] = m;
 		}
 		internal static void P_Msg(MonoBehaviour b, string name)
 		{
-			MethodInfo m = P_Find(b.GetType(), name, 0);
+			MethodInfo m = P_Find(b.GetType(), name);
 			if (m == null) return;
 			try
 			{
@@ -169,8 +167,6 @@ namespace UnityEngine
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b != null)
 			{
-				if (b.m_Awoken && b.enabled && b.gameObject.activeInHierarchy) P_Msg(b, "OnDisable");
-				if (b.m_Awoken) P_Msg(b, "OnDestroy");
 				P_StopCo(b, x => true);
 				s_Behaviours.Remove(b);
 			}
@@ -178,7 +174,7 @@ namespace UnityEngine
 		}
 
 		// Object.Instantiate of a GameObject: copy the hierarchy, then the component fields (references into the
-		// copied hierarchy point at the copies), then Awake/OnEnable on the active copies
+		// copied hierarchy point at the copies), then Awake on the active copies
 		internal static GameObject P_CloneTree(GameObject src, Dictionary<object, object> map)
 		{
 			var pairs = new List<KeyValuePair<Component, Component>>();
@@ -195,7 +191,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(src.name);
 			go.layer = src.layer;
-			go.tag = src.tag;
 			go.m_Active = src.m_Active;
 			Transform st = src.transform, t = go.transform;
 			map[src] = go;
@@ -222,7 +217,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (!engine && !f.IsPublic) continue;
 					object v = f.GetValue(from);
 					if (v is IDictionary) continue;
 					f.SetValue(to, P_CopyValue(v, map, depth));
@@ -265,7 +260,7 @@ namespace UnityEngine
 		const float c_Step = 1f / 30f;
 		public static float time { get; private set; }
 		public static float deltaTime { get { return c_Step; } }
-		public static int frameCount { get; private set; }
+		internal static int frameCount { get; private set; }
 		internal static void P_Advance() { time += deltaTime; frameCount++; }
 		internal static void P_Reset() { time = 0f; frameCount = 0; }
 	}

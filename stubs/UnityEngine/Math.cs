@@ -256,7 +256,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static Color Lerp(Color x, Color y, float t)
 		{

@@ -90,7 +90,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_Transform; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
-		public string tag { get; set; } = "Untagged";
 		public bool activeSelf { get { return m_Active; } }
 		public bool activeInHierarchy
 		{
@@ -110,8 +109,6 @@ namespace UnityEngine
 		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		public Component GetComponent(System.Type type)
 		{
@@ -119,8 +116,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component[] GetComponents(System.Type type) { return m_Comps.FindAll(c => type.IsInstanceOfType(c)).ToArray(); }
-		public T[] GetComponents<T>() { return P_Cast<T>(GetComponents(typeof(T))); }
 		public Component GetComponentInChildren(System.Type type)
 		{
 			if (!activeInHierarchy) return null;
@@ -139,10 +134,9 @@ namespace UnityEngine
 		void P_Collect(System.Type type, bool inactive, List<Component> r)
 		{
 			if (!inactive && !activeInHierarchy) return;
-			r.AddRange(GetComponents(type));
+			r.AddRange(m_Comps.FindAll(c => type.IsInstanceOfType(c)));
 			foreach (Transform t in m_Transform) t.gameObject.P_Collect(type, inactive, r);
 		}
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return P_Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
 		static T[] P_Cast<T>(Component[] a) { T[] r = new T[a.Length]; for (int i = 0; i < a.Length; i++) r[i] = (T)(object)a[i]; return r; }
 
@@ -150,8 +144,7 @@ namespace UnityEngine
 		public Component AddComponent(System.Type componentType)
 		{
 			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (System.Type t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (GetComponent(rc.m_Type) == null) AddComponent(rc.m_Type);
 			Component c = Engine.P_NewComponent(this, componentType);
 			c.P_Added();
 			return c;
@@ -183,7 +176,7 @@ namespace UnityEngine
 			{
 				case PrimitiveType.Sphere: go.AddComponent<SphereCollider>(); break;
 				case PrimitiveType.Cube: go.AddComponent<BoxCollider>(); break;
-				default: go.AddComponent<MeshCollider>().sharedMesh = mesh; break;
+				default: go.AddComponent<MeshCollider>(); break;
 			}
 			return go;
 		}
@@ -195,18 +188,11 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.transform; } }
 		public Renderer renderer { get { return m_GameObject.renderer; } }
-		public Collider collider { get { return m_GameObject.collider; } }
-		public Camera camera { get { return m_GameObject.camera; } }
 
 		public Component GetComponent(System.Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component[] GetComponents(System.Type type) { return m_GameObject.GetComponents(type); }
-		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public Component GetComponentInChildren(System.Type type) { return m_GameObject.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(System.Type type, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
 
 		// engine hooks (not Unity API)
 		internal virtual void P_Added() { }
@@ -223,7 +209,6 @@ namespace UnityEngine
 			{
 				if (m_Enabled == value) return;
 				m_Enabled = value;
-				if (this is MonoBehaviour b && b.m_Awoken && gameObject.activeInHierarchy) Engine.P_Msg(b, value ? "OnEnable" : "OnDisable");
 			}
 		}
 	}
@@ -242,17 +227,8 @@ namespace UnityEngine
 			}
 			return Engine.P_StartCo(this, routine);
 		}
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Engine.P_Find(GetType(), methodName, value != null ? 1 : 0);
-			Coroutine c = m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, value != null ? new[] { value } : null));
-			if (c != null) c.m_Method = methodName;
-			return c;
-		}
 		public void StopCoroutine(IEnumerator routine) { Engine.P_StopCo(this, c => c.m_Routine == routine); }
 		public void StopCoroutine(Coroutine routine) { Engine.P_StopCo(this, c => c == routine); }
-		public void StopCoroutine(string methodName) { Engine.P_StopCo(this, c => c.m_Method == methodName); }
 
 		internal override void P_Added()
 		{
@@ -262,7 +238,6 @@ namespace UnityEngine
 		internal override void P_Activated(bool on)
 		{
 			if (on && !m_Awoken) { m_Awoken = true; Engine.P_Msg(this, "Awake"); }
-			if (enabled && m_Awoken && !m_Destroyed) Engine.P_Msg(this, on ? "OnEnable" : "OnDisable");
 		}
 	}
 
@@ -277,28 +252,20 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Routine;
-		internal string m_Method;
 		internal Coroutine m_Wait, m_Waiter;
 		internal float m_Until = -1f;
 		internal int m_Frame;
 		internal bool m_Done;
 		internal Coroutine() { }
 	}
-	public class AsyncOperation : YieldInstruction
-	{
-		public float progress { get { return 1f; } }
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		internal System.Type m_Type0, m_Type1, m_Type2;
-		public RequireComponent(System.Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(System.Type requiredComponent, System.Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(System.Type requiredComponent, System.Type requiredComponent2, System.Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
+		internal System.Type m_Type;
+		public RequireComponent(System.Type requiredComponent) { m_Type = requiredComponent; }
 	}
 }

@@ -21,24 +21,11 @@ namespace UnityEngine
 		public float pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
 		public float pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
 		public float aspect { get { return pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; } }
-		// draws nothing; the camera's scripts get OnPreCull, OnPreRender and OnPostRender as in Unity
+		// draws nothing; the camera's scripts get OnPostRender as in Unity
 		public void Render()
 		{
-			foreach (string msg in new[] { "OnPreCull", "OnPreRender", "OnPostRender" })
-				foreach (Component c in gameObject.m_Comps.ToArray())
-					if (c is MonoBehaviour b && b.m_Awoken && b.enabled && !b.m_Destroyed) Engine.P_Msg(b, msg);
-		}
-
-		// the first enabled camera on an active object tagged MainCamera or named Camera_Main
-		public static Camera main
-		{
-			get
-			{
-				foreach (GameObject go in Engine.s_Objects)
-					if (go.activeInHierarchy && (go.tag == "MainCamera" || go.name == "Camera_Main"))
-						foreach (Component c in go.m_Comps) if (c is Camera cam && cam.enabled) return cam;
-				return null;
-			}
+			foreach (Component c in gameObject.m_Comps.ToArray())
+				if (c is MonoBehaviour b && b.m_Awoken && b.enabled && !b.m_Destroyed) Engine.P_Msg(b, "OnPostRender");
 		}
 
 		// x/y in 0..1 from the bottom left, z = distance along the view direction
@@ -109,18 +96,14 @@ namespace UnityEngine
 		internal static Material P_Default { get { if (s_Default == null) s_Default = new Material(Shader.Find("Diffuse")) { name = "Default-Diffuse" }; return s_Default; } }
 
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { name = source.name; CopyPropertiesFromMaterial(source); }
+		public Material(Material source) { name = source.name; shader = source.shader; m_Props = new Dictionary<string, object>(source.m_Props); }
 		public Shader shader { get; set; }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		T P_Get<T>(string n, T def) { object v; return m_Props.TryGetValue(n, out v) && v is T t ? t : def; }
 		public void SetColor(string name, Color color) { m_Props[name] = color; }
-		public Color GetColor(string name) { return P_Get(name, Color.white); }
 		public void SetFloat(string name, float value) { m_Props[name] = value; }
-		public float GetFloat(string name) { return P_Get(name, 0f); }
 		public void SetTexture(string name, Texture texture) { m_Props[name] = texture; }
 		public Texture GetTexture(string name) { return P_Get<Texture>(name, null); }
-		public void CopyPropertiesFromMaterial(Material m) { shader = m.shader; m_Props = new Dictionary<string, object>(m.m_Props); }
 		internal override Object P_Copy() { return new Material(this); }
 	}
 
@@ -139,7 +122,6 @@ namespace UnityEngine
 		Color[] P_Px { get { return m_Pixels ?? (m_Pixels = new Color[Math.Max(0, m_Width * m_Height)]); } }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) P_Px[y * m_Width + x] = c; }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 		public bool Resize(int width, int height) { m_Width = width; m_Height = height; m_Pixels = null; return true; }
 		// nothing is drawn, so the area read from the render target becomes clear
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -158,17 +140,13 @@ namespace UnityEngine
 	}
 	public sealed class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { m_Width = width; m_Height = height; this.depth = depth; this.format = format; }
+		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { m_Width = width; m_Height = height; }
 		public static RenderTexture active { get; set; }
-		public int depth { get; set; }
-		public RenderTextureFormat format { get; set; }
 	}
 
 	public struct CombineInstance
 	{
 		public Mesh mesh { get; set; }
-		public int subMeshIndex { get; set; }
 		public Matrix4x4 transform { get; set; }
 	}
 
@@ -182,9 +160,8 @@ namespace UnityEngine
 		public Mesh() { }
 		public Vector3[] vertices { get { return (Vector3[])m_V.Clone(); } set { m_V = (Vector3[])value.Clone(); } }
 		public Vector2[] uv { get { return (Vector2[])m_UV.Clone(); } set { m_UV = (Vector2[])value.Clone(); } }
-		// Unity 4: uv1 and uv2 are both the second UV set
-		public Vector2[] uv1 { get { return uv2; } set { uv2 = value; } }
-		public Vector2[] uv2 { get { return (Vector2[])m_UV2.Clone(); } set { m_UV2 = (Vector2[])value.Clone(); } }
+		// Unity 4: uv1 is the second UV set
+		public Vector2[] uv1 { get { return (Vector2[])m_UV2.Clone(); } set { m_UV2 = (Vector2[])value.Clone(); } }
 		public Color[] colors { get { return (Color[])m_C.Clone(); } set { m_C = (Color[])value.Clone(); } }
 		public int[] triangles
 		{
@@ -198,9 +175,7 @@ namespace UnityEngine
 		}
 
 		// concatenates the meshes, their vertices moved by each instance's matrix
-		public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true); }
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { CombineMeshes(combine, mergeSubMeshes, true); }
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
+		public void CombineMeshes(CombineInstance[] combine)
 		{
 			var v = new List<Vector3>(); var uv = new List<Vector2>(); var uv2 = new List<Vector2>();
 			var c = new List<Color>(); var tris = new List<int[]>();
@@ -210,12 +185,12 @@ namespace UnityEngine
 				Mesh m = ci.mesh;
 				if (m == null) continue;
 				int off = v.Count, cnt = m.m_V.Length;
-				Matrix4x4 mx = useMatrices ? ci.transform : Matrix4x4.identity;
+				Matrix4x4 mx = ci.transform;
 				foreach (Vector3 p in m.m_V) v.Add(mx.MultiplyPoint3x4(p));
 				hasUV |= P_Add(uv, m.m_UV, cnt, x => x);
 				hasUV2 |= P_Add(uv2, m.m_UV2, cnt, x => x);
 				hasC |= P_Add(c, m.m_C, cnt, x => x);
-				int[] t = (int[])m.m_Tris[Mathf.Clamp(ci.subMeshIndex, 0, m.m_Tris.Length - 1)].Clone();
+				int[] t = m.triangles;
 				for (int i = 0; i < t.Length; i++) t[i] += off;
 				tris.Add(t);
 			}
@@ -224,8 +199,7 @@ namespace UnityEngine
 			if (hasUV) m_UV = uv.ToArray();
 			if (hasUV2) m_UV2 = uv2.ToArray();
 			if (hasC) m_C = c.ToArray();
-			if (mergeSubMeshes) { var all = new List<int>(); foreach (int[] t in tris) all.AddRange(t); m_Tris = new[] { all.ToArray() }; }
-			else if (tris.Count > 0) m_Tris = tris.ToArray();
+			var all = new List<int>(); foreach (int[] t in tris) all.AddRange(t); m_Tris = new[] { all.ToArray() };
 		}
 		static bool P_Add<T>(List<T> to, T[] from, int count, Func<T, T> f)
 		{
@@ -295,17 +269,12 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 	}
-	public sealed class BoxCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
-	}
+	public sealed class BoxCollider : Collider { }
 	public sealed class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; }
 		public float radius { get; set; } = 0.5f;
 	}
-	public sealed class MeshCollider : Collider { public Mesh sharedMesh { get; set; } }
+	public sealed class MeshCollider : Collider { }
 
 	// particles only play on an active object; deactivation stops them, activation plays them when playOnAwake
 	public sealed class ParticleSystem : Component
@@ -313,11 +282,8 @@ namespace UnityEngine
 		bool m_Playing;
 		public bool playOnAwake { get; set; } = true;
 		public bool isPlaying { get { return m_Playing && gameObject.activeInHierarchy; } }
-		public void Play() { Play(true); }
 		public void Play(bool withChildren) { P_Each(withChildren, p => p.m_Playing = p.gameObject.activeInHierarchy); }
-		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { P_Each(withChildren, p => p.m_Playing = false); }
-		public void Clear() { }
 		void P_Each(bool withChildren, Action<ParticleSystem> f)
 		{
 			if (!withChildren) f(this);
@@ -327,19 +293,13 @@ namespace UnityEngine
 		internal override void P_Activated(bool on) { m_Playing = on && playOnAwake; }
 	}
 
-	public sealed class AnimationClip : Object
-	{
-		public float length { get; set; } = 1f;
-	}
 
 	// keeps the name of the clip that plays; clips do not end by themselves
 	public sealed class Animation : Behaviour
 	{
 		string m_Playing;
-		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public bool isPlaying { get { return m_Playing != null && gameObject.activeInHierarchy; } }
-		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string animation)
 		{
 			if (!gameObject.activeInHierarchy) return false;

@@ -12,8 +12,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
-		static string[] s_Text = { ".xml", ".txt", ".bytes", ".json", ".csv", ".htm", ".html", ".yaml", ".fnt" };
-		static string[] s_Image = { ".png", ".jpg", ".jpeg", ".tga", ".psd", ".bmp", ".gif" };
+		static string[] s_Text = { ".xml", ".txt", ".bytes" };
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
@@ -58,15 +57,14 @@ namespace UnityEngine
 			string ext = Path.GetExtension(file).ToLowerInvariant(), name = Path.GetFileNameWithoutExtension(file);
 			Object o = null;
 			if (Array.IndexOf(s_Text, ext) >= 0) o = new TextAsset(File.ReadAllBytes(file));
-			else if (Array.IndexOf(s_Image, ext) >= 0)
+			else if (ext == ".png")
 			{
 				Texture2D t = new Texture2D(1, 1);
 				t.LoadImage(File.ReadAllBytes(file));
 				o = t;
 			}
 			else if (ext == ".prefab") o = P_Asset(name, false);
-			else if (ext == ".fbx" || ext == ".obj" || ext == ".blend") o = P_Asset(name, true);
-			else if (ext == ".unity3d" || ext == ".assetbundle")
+			else if (ext == ".unity3d")
 			{
 				AssetBundle ab = new AssetBundle();
 				GameObject main = P_Asset(name, true);
@@ -74,15 +72,12 @@ namespace UnityEngine
 				ab.m_Main = main;
 				o = ab;
 			}
-			else if (ext == ".mat") o = new Material(Shader.Find("Diffuse"));
-			else if (ext == ".ttf" || ext == ".otf" || ext == ".fontsettings") o = new Font();
-			else if (ext == ".shader") o = Shader.Find(name);
-			else if (ext == ".anim") o = new AnimationClip();
+			else if (ext == ".ttf") o = new Font();
 			else if (ext == ".rendertexture")
 			{
 				// an empty placeholder is 256x256; lines "m_Width: N" / "m_Height: N" set the size
 				string txt = File.ReadAllText(file);
-				o = new RenderTexture(P_Num(txt, "m_Width:", 256), P_Num(txt, "m_Height:", 256), 24);
+				o = new RenderTexture(P_Num(txt, "m_Width:", 256), P_Num(txt, "m_Height:", 256), 24, RenderTextureFormat.Default);
 			}
 			if (o != null) o.name = name;
 			return o;
@@ -115,7 +110,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] m_Bytes;
-		public TextAsset() { m_Bytes = new byte[0]; }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public string text
 		{
@@ -125,8 +119,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
 			}
 		}
-		public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
-		public override string ToString() { return text; }
 	}
 
 	// Unload(false) keeps the objects instantiated from the bundle; Unload(true) destroys them too
@@ -136,8 +128,6 @@ namespace UnityEngine
 		internal List<Object> m_Instances = new List<Object>();
 		internal AssetBundle() { }
 		public Object mainAsset { get { return m_Main; } }
-		public bool Contains(string name) { return m_Main != null && m_Main.name == name; }
-		public Object Load(string name) { return Contains(name) ? m_Main : null; }
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			if (unloadAllLoadedObjects)
@@ -152,11 +142,7 @@ namespace UnityEngine
 	}
 
 	// only a type here: nothing is downloaded
-	public sealed class WWW
-	{
-		public WWW(string url) { this.url = url; }
-		public string url { get; private set; }
-	}
+	public sealed class WWW { }
 
 	public struct LayerMask
 	{
@@ -207,22 +193,15 @@ namespace UnityEngine
 		public static float GetFloat(string key) { return P_Get(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return P_Get(key, defaultValue); }
 		public static void SetFloat(string key, float value) { s_Values[key] = value; }
-		public static string GetString(string key) { return P_Get(key, ""); }
-		public static string GetString(string key, string defaultValue) { return P_Get(key, defaultValue); }
 		public static void DeleteAll() { s_Values.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
 	}
 
 	public static class Screen

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		Vector3 m_LocalPosition;
@@ -33,9 +31,8 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -57,7 +54,6 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == m_Parent) return;
@@ -72,7 +68,6 @@ namespace UnityEngine
 			Vector3 ps = p == null ? Vector3.one : p.lossyScale;
 			m_LocalScale = new Vector3(ps.x != 0f ? scale.x / ps.x : 0f, ps.y != 0f ? scale.y / ps.y : 0f, ps.z != 0f ? scale.z / ps.z : 0f);
 		}
-		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount { get { return m_Children.Count; } }
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
@@ -91,24 +86,10 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(translation) : translation; }
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
+		public void LookAt(Transform target)
 		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
-			else rotation = q * rotation;
-		}
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 d = worldPosition - position;
-			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
+			Vector3 d = target.position - position;
+			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, Vector3.up);
 		}
 	}
 }
