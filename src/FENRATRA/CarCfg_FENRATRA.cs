@@ -1,4 +1,3 @@
-using System.Text;
 using QUALARA;
 
 namespace FENRATRA
@@ -39,9 +38,7 @@ namespace FENRATRA
 
 		private static CarCfg_FENRATRA P_Load(string p_tag, string p_type)
 		{
-			StringBuilder sb = new StringBuilder();
-			String_QUALARA.Load_FromResources(Path_Cfg, sb);
-			iXmlNode_QUALARA xn = new XmlReader_QUALARA().Parse(sb).children(p_tag);
+			iXmlNode_QUALARA xn = new XmlReader_QUALARA().Load_FromResources(Path_Cfg).children().children(p_tag);
 			for (int i = 0; i < xn.length(); ++i) {
 				// <user> has no type attribute, which reads as "".
 				if (p_type != xn.eq(i).attr("type")) {

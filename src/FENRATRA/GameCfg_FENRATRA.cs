@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text;
 using QUALARA;
 
 namespace FENRATRA
@@ -61,9 +60,7 @@ namespace FENRATRA
 
 		public static void Load()
 		{
-			StringBuilder sb = new StringBuilder();
-			String_QUALARA.Load_FromResources(Path_Cfg, sb);
-			iXmlNode_QUALARA xn = new XmlReader_QUALARA().Parse(sb);
+			iXmlNode_QUALARA xn = new XmlReader_QUALARA().Load_FromResources(Path_Cfg).children();
 
 			iXmlNode_QUALARA xc = xn.children("car");
 			iXmlNode_QUALARA xs = xc.children("wheel-static");

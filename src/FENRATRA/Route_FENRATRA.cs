@@ -1,4 +1,3 @@
-using System.Text;
 using UnityEngine;
 using QUALARA;
 
@@ -107,9 +106,7 @@ namespace FENRATRA
 
 		public static Route_FENRATRA Load(string p_path)
 		{
-			StringBuilder sb = new StringBuilder();
-			String_QUALARA.Load_FromResources(p_path, sb);
-			iXmlNode_QUALARA xn = new XmlReader_QUALARA().Parse(sb);
+			iXmlNode_QUALARA xn = new XmlReader_QUALARA().Load_FromResources(p_path).children();
 			iXmlNode_QUALARA xp = xn.children("point");
 
 			SampledData s = new SampledData();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 using QUALARA;
 
 namespace FENRATRA
@@ -45,9 +44,7 @@ namespace FENRATRA
 		/// </summary>
 		public static void Load()
 		{
-			StringBuilder sb = new StringBuilder();
-			String_QUALARA.Load_FromResources(Path_Story, sb);
-			iXmlNode_QUALARA xn = new XmlReader_QUALARA().Parse(sb).children("level");
+			iXmlNode_QUALARA xn = new XmlReader_QUALARA().Load_FromResources(Path_Story).children().children("level");
 			Story = new StoryValue();
 			for (int i = 0; i < xn.length(); ++i) {
 				iXmlNode_QUALARA xl = xn.eq(i);

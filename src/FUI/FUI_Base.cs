@@ -163,8 +163,8 @@ namespace FUI
 			var v_mc = new MeshCreation()
 			{
 				GO = gameObject,
-				Canvas_W = 0 == Page.Canvas_W ? 1920 : Page.Canvas_W,
-				Canvas_H = 0 == Page.Canvas_H ? 1080 : Page.Canvas_H,
+				Canvas_W = 0 == Page.Canvas_W ? UI_Cfg.Canvas_W : Page.Canvas_W,
+				Canvas_H = 0 == Page.Canvas_H ? UI_Cfg.Canvas_H : Page.Canvas_H,
 				Map = v_map,
 				Z = p_z,
 				Bound = m_Bound,
@@ -244,7 +244,7 @@ namespace FUI
 				if (p_name == v_tf.name) return;
 			}
 
-			GO_QUALARA.New(p_name, transform).localPosition = Vector3.zero;
+			GO_QUALARA.New(p_name, transform);
 		}
 
 		/// <summary>Takes the texture off the material; a material of its own (Indiv) is destroyed.</summary>

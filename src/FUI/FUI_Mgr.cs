@@ -38,7 +38,7 @@ namespace FUI
 			for (int i = 0; i < v_xn.length(); i++)
 			{
 				var v_page = FUI_Page.Create(v_xn.eq(i), this);
-				v_page.Adapt(1920, 1080);
+				v_page.Adapt(UI_Cfg.Canvas_W, UI_Cfg.Canvas_H);
 				v_page.CreateQuad();
 				Pages[v_page.Name] = v_page;
 			}
