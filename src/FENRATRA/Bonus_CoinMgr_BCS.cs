@@ -140,7 +140,7 @@ namespace FENRATRA
 				}
 			}
 			m_Ary_Cloned = null;
-			if(null != m_Ary_Group){
+			if(null != Ary_Group){
 				for(var k=0;k<m_Ary_Group.Length;++k){
 					if(null == m_Ary_Group[k])
 						continue;

@@ -1287,6 +1287,7 @@ namespace FENRATRA
             for ( i=0 ; i<m_Ary_Cars.Length ; ++i ) {
                 if ( null != m_Ary_Cars[i] ) {
                     m_Ary_Cars[i].Unload();
+                    GO_QUALARA.Destroy(m_Ary_Cars[i].gameObject);
                 }
             }
 

@@ -5,13 +5,15 @@ namespace FENRATRA
 {
 	/// <summary>
 	/// The game's main object. Env runs Init once the cameras have finished their start-up steps;
-	/// the boot component runs Framemove and OnGUI every frame.
+	/// the boot component runs Framemove and OnGUI every frame, and Framemove acts on Step.
 	/// </summary>
 	public class Main_BCS : Sys.iMain
 	{
 		public enum MainStep
 		{
-			Setup_Enter, Game_Enter, Main_Enter
+			Setup_Enter, Game_Enter, Main_Enter,
+			/// <summary>In game: the race that Game_Enter loaded runs until Game_BCS.Step is End.</summary>
+			Game_Run,
 		}
 
 		public static MainStep Step { get; set; }
@@ -22,33 +24,73 @@ namespace FENRATRA
 
 		public const string Path_CoinGroup = "FENRATRA/Config/Common/Bonus/coin_group";
 
+		private Camera m_Cam;
+
 		/// <summary>
-		/// Loads the race of the current story level and starts it.
+		/// Loads the configs and the effects, then enters the game of the first story level.
 		/// </summary>
 		public override void Init()
 		{
-			Debug_BCS.Log("start-up steps done: loading the race");
-			Camera cam = GO_QUALARA.Find(CameraSpeciallyEffect.CAMERANAME).GetComponent<Camera>();
+			Debug_BCS.Log("start-up steps done: entering the game");
+			m_Cam = GO_QUALARA.Find(CameraSpeciallyEffect.CAMERANAME).GetComponent<Camera>();
 
 			GameCfg_FENRATRA.Load();
 			Value_BCS.Load();
 			ShootCarAICtr_BCS.Load();
 
+			// The shield effect's UVs come from the fx atlas, so the atlas is read first.
+			FxGRT_BCS.Init();
+			GRT_FX_BCS.Init();
+			FX_Screen.Attach();
+			CamCfg_BCS.Load_Defaut().Apply(m_Cam);
+
+			Game_BCS.GameType = Game_BCS.PlayType.Story;
+			Step = MainStep.Game_Enter;
+		}
+
+		public override void Framemove()
+		{
+			switch (Step)
+			{
+				case MainStep.Game_Enter:
+					P_Unload();
+					P_Load();
+					Step = MainStep.Game_Run;
+					break;
+				case MainStep.Game_Run:
+					if (Game_BCS.GameStep.End == Game_BCS.Step)
+					{
+						P_Unload();
+						Step = Next_BackFromGame;
+					}
+					break;
+			}
+			GRT_FX_BCS.Render();
+		}
+
+		/// <summary>
+		/// Loads the race of the current game, story level or free-play table, and starts it.
+		/// </summary>
+		private void P_Load()
+		{
+			Value_BCS.AiCarData[] ary_ai = Value_BCS.Story.Current.Ary_AI;
+			Stage_FENRATRA stage = Value_BCS.Story.Current.Stage;
+			if (Game_BCS.PlayType.Free == Game_BCS.GameType)
+			{
+				ary_ai = Value_BCS.Free.Current.Ary_AI;
+				stage = Value_BCS.Free.Current.Stage;
+			}
+
 			Car_FENRATRA.Reset();
 			Car_FENRATRA.loadConfig("default");
-			Car_FENRATRA.loadConfig(Value_BCS.Story.Current.Ary_AI);
-			Car_FENRATRA.loadData(Value_BCS.Story.Current.Stage);
+			Car_FENRATRA.loadConfig(ary_ai);
+			Car_FENRATRA.loadData(stage);
 			for (int i = 0; i < Car_FENRATRA.Ary_Cars.Length; ++i)
 			{
 				Debug_BCS.Log("car " + Car_FENRATRA.Ary_Cars[i].name + " (" + Car_FENRATRA.Ary_Cars[i].Model.name + ") at " + Car_FENRATRA.Ary_Cars[i].transform.position);
 			}
 
-			Sky_BCS.Load(cam.transform, "sky", "Unlit/Texture");
-			// The shield effect's UVs come from the fx atlas, so the atlas is read first.
-			FxGRT_BCS.Init();
-			GRT_FX_BCS.Init();
-			FX_Screen.Attach();
-			CamCfg_BCS.Load_Defaut().Apply(cam);
+			Sky_BCS.Load(m_Cam.transform, "sky", "Unlit/Texture");
 
 			iXmlNode_QUALARA xn = new XmlReader_QUALARA().Load_FromResources(Path_CoinGroup).children().children("coin-group");
 			for (int i = 0; i < xn.length(); ++i)
@@ -61,9 +103,18 @@ namespace FENRATRA
 			Debug_BCS.Log("race started: " + Car_FENRATRA.Ary_Cars.Length + " cars, user " + Car_FENRATRA.User.name);
 		}
 
-		public override void Framemove()
+		/// <summary>
+		/// Unloads the race that P_Load made, if any: cars and obstacles, sky and coins.
+		/// </summary>
+		private void P_Unload()
 		{
-			GRT_FX_BCS.Render();
+			if (null == Car_FENRATRA.Ary_Cars)
+			{
+				return;
+			}
+			Car_FENRATRA.Term();
+			Sky_BCS.Cleanup();
+			Bonus_CoinMgr_BCS.Cleanup();
 		}
 
 		public override void OnGUI()

@@ -50,18 +50,36 @@ namespace FENRATRA
 				iXmlNode_QUALARA xl = xn.eq(i);
 				StoryData data = new StoryData();
 				data.Ary_AtkRatio = Array.ConvertAll(xl.children("atk-ratio").text().Split(','), float.Parse);
-				data.Stage = new Stage_FENRATRA();
-				data.Stage.Obstacle = Xml_QUALARA.parseText_Int(xl.children("obstacle"));
-				iXmlNode_QUALARA xa = xl.children("ai");
-				data.Ary_AI = new AiCarData[xa.length()];
-				for (int j = 0; j < data.Ary_AI.Length; ++j) {
-					data.Ary_AI[j] = new AiCarData();
-					data.Ary_AI[j].Model = xa.eq(j).attr("model");
-					data.Ary_AI[j].AiType = xa.eq(j).attr_Int("type");
-				}
+				data.Stage = Load_Stage(xl);
+				data.Ary_AI = Load_AI(xl);
 				Story.List_Level.Add(data);
 			}
 			Story.Current = Story.List_Level[0];
+		}
+
+		/// <summary>
+		/// A race's stage: &lt;obstacle&gt;4&lt;/obstacle&gt;.
+		/// </summary>
+		public static Stage_FENRATRA Load_Stage(iXmlNode_QUALARA p_xn)
+		{
+			Stage_FENRATRA stage = new Stage_FENRATRA();
+			stage.Obstacle = Xml_QUALARA.parseText_Int(p_xn.children("obstacle"));
+			return stage;
+		}
+
+		/// <summary>
+		/// A race's AI cars: one &lt;ai model="cha002" type="1"/&gt; per car.
+		/// </summary>
+		public static AiCarData[] Load_AI(iXmlNode_QUALARA p_xn)
+		{
+			iXmlNode_QUALARA xa = p_xn.children("ai");
+			AiCarData[] ary = new AiCarData[xa.length()];
+			for (int j = 0; j < ary.Length; ++j) {
+				ary[j] = new AiCarData();
+				ary[j].Model = xa.eq(j).attr("model");
+				ary[j].AiType = xa.eq(j).attr_Int("type");
+			}
+			return ary;
 		}
 	}
 }

@@ -18,6 +18,8 @@ namespace FENRATRA
 			/// <summary>The AI's attack chance by the user's rank, first entry for rank 1.</summary>
 			public float[] Ary_AtkRatio;
 			public Arena_BCS Arena;
+			public Value_BCS.AiCarData[] Ary_AI;
+			public Stage_FENRATRA Stage;
 		}
 
 		public FreeData Current;
@@ -26,7 +28,8 @@ namespace FENRATRA
 		private Dictionary<string, FreeData> m_Dict = new Dictionary<string, FreeData>();
 
 		/// <summary>
-		/// Each &lt;data mode="Shoot" arena="1"&gt; holds &lt;atk-ratio&gt;0.3,0.2&lt;/atk-ratio&gt;.
+		/// Each &lt;data mode="Shoot" arena="1"&gt; holds &lt;atk-ratio&gt;0.3,0.2&lt;/atk-ratio&gt; and the
+		/// arena's stage and AI cars, as a story level does.
 		/// </summary>
 		public Value_Free_BCS()
 		{
@@ -41,6 +44,8 @@ namespace FENRATRA
 				data.Arena = new Arena_BCS();
 				data.Arena.ID = xd.attr_Int("arena");
 				data.Ary_AtkRatio = Array.ConvertAll(xd.children("atk-ratio").text().Split(','), float.Parse);
+				data.Stage = Value_BCS.Load_Stage(xd);
+				data.Ary_AI = Value_BCS.Load_AI(xd);
 				int mode = (int)Enum.Parse(typeof(Game_BCS.PlayMode), xd.attr("mode"));
 				m_Dict[mode + "," + data.Arena.ID] = data;
 			}

@@ -10,8 +10,8 @@ namespace Game.Tests
 	{
 		static readonly Vector3 CSP_User = new Vector3(102.67f, 0, 8.23f);
 
-		[Fact]
-		public void Boot_RunsMainInitOnceAfterCameraSteps_UserAtStartPosition()
+		// The scene objects that the race finds by path; the level has 5 AI cars, so the user starts at CSP_6.
+		static void P_Scene()
 		{
 			Engine.Clear();
 			Env.Reset();
@@ -22,7 +22,6 @@ namespace Game.Tests
 			Game_BCS.GameMode = Game_BCS.PlayMode.SpeedRace;
 			Game_BCS.Step = Game_BCS.GameStep.Unknown;
 
-			// The objects the race finds by path; the level has 5 AI cars, so the user starts at CSP_6.
 			var rig = GO_QUALARA.New("CarCameraRig", GO_QUALARA.New("Cameras", null));
 			GO_QUALARA.New("Camera_Main", GO_QUALARA.New("Pivot", rig)).gameObject.AddComponent<Camera>();
 			rig.gameObject.AddComponent<AutoCam>();
@@ -33,7 +32,12 @@ namespace Game.Tests
 			csp.position = CSP_User;
 			csp.gameObject.AddComponent<CarStartPosition_FENRATRA>();
 			GO_QUALARA.New("Bonus_Coin", GO_QUALARA.New("Bonus", null));
+		}
 
+		[Fact]
+		public void Boot_RunsMainInitOnceAfterCameraSteps_UserAtStartPosition()
+		{
+			P_Scene();
 			new GameObject("Boot").AddComponent<Boot_BCS>();
 			// The camera steps are waiting: no race yet.
 			Assert.True(null == Car_FENRATRA.User);
@@ -49,6 +53,44 @@ namespace Game.Tests
 			// The steps are done once: later frames do not load the race again.
 			Engine.Frame();
 			Assert.Same(user, Car_FENRATRA.User);
+		}
+
+		// The main object acts on the step: the shoot challenge enters its free-play race, and
+		// Yes in the unlock-chase dialog ends the game and unloads it.
+		[Fact]
+		public void ShootStartGoEntersFreePlayRace_UnlockChaseYesUnloadsIt()
+		{
+			P_Scene();
+			new GameObject("Boot").AddComponent<Boot_BCS>();
+			Engine.Frame();
+			Car_FENRATRA story = Car_FENRATRA.User;
+			Assert.Equal(4, Car_FENRATRA.Ary_Obstacle.Length);
+
+			Shoot_BCS.uiAiIndex = 0;
+			Shoot_BCS.StartGo();
+			Engine.Frame();
+			Car_FENRATRA user = Car_FENRATRA.User;
+			Assert.True(null == story);
+			Assert.True(null != user);
+			Assert.Equal(Main_BCS.MainStep.Game_Run, Main_BCS.Step);
+			Assert.Equal(new[] { "cha002", "cha001" }, System.Array.ConvertAll(Car_FENRATRA.Ary_Cars, c => c.Model.name));
+			Assert.Empty(Car_FENRATRA.Ary_Obstacle);
+			// The story race's coin groups are gone: only this race's two.
+			Assert.Equal(2, GO_QUALARA.Find("/Bonus/Bonus_Coin").childCount);
+			Assert.Same(user.CM, Camera_Game_BCS.Instance.CarMove);
+			Vector3 pos = user.transform.position;
+			Engine.Frame();
+			Engine.Frame();
+			Assert.NotEqual(pos, user.transform.position);
+
+			UIEV_UnlockChase.Init(true);
+			UI3D.UnlockChase.Btn.Yes.Click();
+			Engine.Frame();
+			Assert.All(Car_FENRATRA.Ary_Cars, c => Assert.True(null == c));
+			Assert.True(null == Car_FENRATRA.User);
+			Assert.True(null == GO_QUALARA.Find("/sky"));
+			Assert.Equal(0, GO_QUALARA.Find("/Bonus/Bonus_Coin").childCount);
+			Assert.Equal(Main_BCS.MainStep.Main_Enter, Main_BCS.Step);
 		}
 
 		static void Near(Vector3 p_expected, Vector3 p_actual)
