@@ -70,6 +70,23 @@ namespace FENRATRA
 			}
 		}
 
+		public class Page_BuyD : Panel
+		{
+			public class C_Num { public FUI_Number Jade, Lack, Price; }
+			public class C_Btn { public Clickable Buy, Close; }
+			public C_Num Num = new C_Num();
+			public C_Btn Btn = new C_Btn();
+
+			public Page_BuyD() : base("buyd_3")
+			{
+				Num.Jade = P_get<FUI_Number>("number_jade");
+				Num.Lack = P_get<FUI_Number>("number_lack");
+				Num.Price = P_get<FUI_Number>("number_price");
+				Btn.Buy = P_btn("btn31_buy");
+				Btn.Close = P_btn("btn_close");
+			}
+		}
+
 		public class Page_Unlock : Panel
 		{
 			public class C_Btn { public Clickable Buy, Close, Pay_360; }
@@ -114,6 +131,7 @@ namespace FENRATRA
 		private static Panel m_Setup;
 		private static Page_About m_About;
 		private static Page_BuyG m_BuyG;
+		private static Page_BuyD m_BuyD;
 		private static Page_Unlock m_Unlock, m_Unlock_inGame, m_Unlock_inMain;
 		private static Page_UnlockChase m_UnlockChase;
 		private static Page_Result m_Result;
@@ -122,6 +140,7 @@ namespace FENRATRA
 		public static Panel Setup { get { P_Ready(); return m_Setup; } }
 		public static Page_About About { get { P_Ready(); return m_About; } }
 		public static Page_BuyG BuyG { get { P_Ready(); return m_BuyG; } }
+		public static Page_BuyD BuyD { get { P_Ready(); return m_BuyD; } }
 		/// <summary>The unlock dialog in use, Unlock_inGame or Unlock_inMain (set by UIEV_Unlock.Init).</summary>
 		public static Page_Unlock Unlock { get { P_Ready(); return m_Unlock; } set { m_Unlock = value; } }
 		public static Page_Unlock Unlock_inGame { get { P_Ready(); return m_Unlock_inGame; } }
@@ -157,6 +176,7 @@ namespace FENRATRA
 			m_Setup = new Panel("setup_1");
 			m_About = new Page_About();
 			m_BuyG = new Page_BuyG();
+			m_BuyD = new Page_BuyD();
 			m_Unlock_inGame = new Page_Unlock("unlock_ingame_3");
 			m_Unlock_inMain = new Page_Unlock("unlock_inmain_3");
 			m_Unlock = m_Unlock_inMain;

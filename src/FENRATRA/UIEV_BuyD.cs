@@ -12,6 +12,8 @@ namespace FENRATRA
 		/// <summary>The shortfall on show.</summary>
 		public static int Lack;
 		static int m_grade;
+		// The price of each jade grade, as UIEV_BuyG prices its gold grades.
+		static int[] m_Ary_Price = { 6, 12, 20 };
 
 		public static bool isActive {
 			get { return null != E_End_Once; }
@@ -24,6 +26,12 @@ namespace FENRATRA
 		{
 			Lack = p_lack;
 			m_grade = P_calcMinPay();
+			UI3D.BuyD.Show();
+			UI3D.BuyD.Num.Jade.setValue(AndroidStatic.getRecharge_Jade(m_grade));
+			UI3D.BuyD.Num.Lack.setValue(p_lack);
+			UI3D.BuyD.Num.Price.setValue(m_Ary_Price[m_grade]);
+			UI3D.BuyD.Btn.Buy.E_Click = E_Click_Buy;
+			UI3D.BuyD.Btn.Close.E_Click = E_Click_Close;
 			UIEV_FX.Fade_Fixed(.5f);
 			E_End_Once = p_cb;
 		}
@@ -63,6 +71,7 @@ namespace FENRATRA
 		// The callback is cleared before it runs, because it may run the dialog again.
 		static void P_End(bool p_ok, int p_cnt)
 		{
+			UI3D.BuyD.Hide();
 			UIEV_FX.Fade_End();
 			D_End cb = E_End_Once;
 			E_End_Once = null;

@@ -175,19 +175,28 @@ namespace Game.Tests
 			Assert.Equal(Main_BCS.MainStep.Game_Enter, Main_BCS.Step);
 		}
 
+		// The page is hidden by the time StartGo's callback hears the unpaid answer.
 		[Fact]
-		public void ShootShortOfJadeOpensBuyJadeForTheShortfall()
+		public void ShootShortOfJadeShowsBuyJadePageAndUnpaidBuyHidesItWithFalse()
 		{
 			P_Reset();
 			Perfs_BCS.SetInt("oneear" + Today, 3);
 			Player_BCS.me.Data.Jade = 4;
 			Shoot_BCS.uiAiIndex = 0;
 			Shoot_BCS.StartGo();
-			Assert.True(UIEV_BuyD.isActive);
-			Assert.Equal(6, UIEV_BuyD.Lack);
+			Assert.True(P_Shown(UI3D.BuyD.Page));
+			Assert.Equal("60", UI3D.BuyD.Num.Jade.Value);
+			Assert.Equal("6", UI3D.BuyD.Num.Lack.Value);
+			Assert.Equal("6", UI3D.BuyD.Num.Price.Value);
 			Assert.Equal(Main_BCS.MainStep.Main_Enter, Main_BCS.Step);
+			bool? ok = null, shown = null;
+			UIEV_BuyD.D_End cb = UIEV_BuyD.E_End_Once;
+			UIEV_BuyD.E_End_Once = (p_ok, p_cnt) => { ok = p_ok; shown = P_Shown(UI3D.BuyD.Page); cb(p_ok, p_cnt); };
 
-			UIEV_BuyD.E_Click_Buy(null);
+			UI3D.BuyD.Btn.Buy.Click();
+			Assert.False(ok);
+			Assert.False(shown);
+			Assert.False(P_Shown(UI3D.BuyD.Page));
 			Assert.False(UIEV_BuyD.isActive);
 			Assert.Equal(4, Player_BCS.me.Data.Jade);
 			Assert.Equal(3, Shoot_BCS.GetPlayShootTimes(0));
@@ -210,7 +219,7 @@ namespace Game.Tests
 			Assert.Equal(6, UIEV_BuyD.Lack);
 
 			AndroidStatic.Paid = true;
-			UIEV_BuyD.E_Click_Buy(null);
+			UI3D.BuyD.Btn.Buy.Click();
 			AndroidStatic.Paid = false;
 			Assert.Equal(4 + 60 - 10, Player_BCS.me.Data.Jade);
 			Assert.Equal(1, Shoot_BCS.GetPurShootTimes(0));
