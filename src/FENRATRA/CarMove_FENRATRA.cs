@@ -194,7 +194,8 @@ namespace FENRATRA
 
 		private void P_Drive(float p_dt)
 		{
-			float top = Speed_Basic.Top;
+			// While the dev GUI is on, the user car's top speed is the speed panel's, which is in km/h.
+			float top = m_isUser && DevGUI_BCS.Enabled ? DevGUI_Speed_BCS.Value / 3.6f : Speed_Basic.Top;
 			float accel = Speed_Basic.Accel;
 			if (m_Over) {
 				top = 0;
@@ -215,7 +216,20 @@ namespace FENRATRA
 			} else {
 				m_Speed = Mathf.Max(m_Speed - accel * p_dt, top);
 			}
-			m_MP_Car.Distance_All += m_Speed * p_dt;
+			float dist = m_Speed * p_dt;
+			m_MP_Car.Distance_All += dist;
+			P_TurnWheel(CW.TF_Front, CW.Radius_Front, dist);
+			P_TurnWheel(CW.TF_Rear, CW.Radius_Rear, dist);
+			P_TurnWheel(CW.TF_Left, CW.Radius_Left, dist);
+			P_TurnWheel(CW.TF_Right, CW.Radius_Right, dist);
+		}
+
+		// Rolls a wheel about its axle, local X, by p_dist / p_radius radians times the wheel panel's value.
+		private static void P_TurnWheel(Transform p_tf, float p_radius, float p_dist)
+		{
+			if (null != p_tf) {
+				p_tf.localRotation = p_tf.localRotation * Quaternion.AngleAxis(p_dist / p_radius * Mathf.Rad2Deg * DevGUI_Wheel_BCS.Value, Vector3.right);
+			}
 		}
 
 		// Puts TF on the route at Distance_All, Horizon widths to the side, facing along it.

@@ -12,7 +12,7 @@ namespace FENRATRA
 		private float m_RotMin = 0f;
 		private float m_RotMax = 300f;
 		/// <summary>
-		/// Wheel spin is clamped to 0..300 and only stored here.
+		/// Wheel spin is clamped to 0..300; CarMove_FENRATRA scales each wheel's turn by it.
 		/// </summary>
 		protected override void P_drawWnd(int p_id)
 		{

@@ -86,6 +86,7 @@ namespace FENRATRA
 			Npc.Generate.Avoid = Xml_QUALARA.parseText_Float(xc.children("avoid"));
 
 			Debug_Cfg.FPS.Disp = Xml_QUALARA.parseText_Int(xn.children("debug").children("fps").children("disp"));
+			DevGUI_BCS.Enabled = 0 != Xml_QUALARA.parseText_Int(xn.children("debug").children("devgui"));
 		}
 	}
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using FENRATRA;
 using QUALARA;
 using UnityEngine;
@@ -117,6 +119,56 @@ namespace Game.Tests
 			Assert.Equal(start + 465f / 90, CarMove_FENRATRA.User.m_MP_Car.Distance_All, 2);
 			// Started ahead at distance ~15.5 against 0, the user leads.
 			Assert.Equal(1, CarMove_FENRATRA.User.Rank);
+		}
+
+		[Fact]
+		public void DevGuiFromConfig_SpeedPanelStopsAndRestartsTheUserCar()
+		{
+			string path = Path.Combine(AppContext.BaseDirectory, "Resources", GameCfg_FENRATRA.Path_Cfg + ".xml");
+			string text = File.ReadAllText(path);
+			try {
+				File.WriteAllText(path, text.Replace("<devgui>0</devgui>", "<devgui>1</devgui>"));
+				Reset();
+				Race();
+				GO_QUALARA.New("GUI", null).gameObject.AddComponent<CoinDevGuiTests.GuiHost>();
+				DevGUI_BCS.Current = 4;
+				Game_BCS.Step = Game_BCS.GameStep.Race;
+				var mp = CarMove_FENRATRA.User.m_MP_Car;
+				for (int i = 0; i < 30; ++i) Engine.Frame();
+				Engine.PressButton("0 <-");
+				for (int i = 0; i < 32; ++i) Engine.Frame();	// 10 m/s, braking at Accel 10: stopped in 1 s
+				float stop = mp.Distance_All;
+				for (int i = 0; i < 10; ++i) Engine.Frame();
+				Assert.Equal(stop, mp.Distance_All);
+				Engine.PressButton("-> 180");
+				for (int i = 0; i < 10; ++i) Engine.Frame();
+				Assert.True(mp.Distance_All > stop);
+			} finally {
+				File.WriteAllText(path, text);
+				Reset();
+			}
+			Assert.False(DevGUI_BCS.Enabled);
+		}
+
+		[Fact]
+		public void Drive_RollsTheWheelsByDistanceOverRadius()
+		{
+			Reset();
+			DevGUI_Wheel_BCS.Value = 0.5f;
+			var root = GO_QUALARA.New("m", GO_QUALARA.New("Car_1", null));
+			var cont = GO_QUALARA.New("w_front_l", root);
+			cont.gameObject.AddComponent<SphereCollider>().radius = 0.25f;
+			var wheel = GO_QUALARA.New("wheel_fl", cont);
+			var car = root.gameObject.AddComponent<Car_FENRATRA>();
+			car.Init(root.gameObject, new CarCollision_FENRATRA());
+			var cm = root.gameObject.AddComponent<CarMove_FENRATRA>();
+			cm.CW = car.CW;
+			cm.Speed_Basic.Top = 1;
+			cm.Speed_Basic.Accel = 100;
+			Game_BCS.Step = Game_BCS.GameStep.Race;
+			for (int i = 0; i < 30; ++i) Engine.Frame();
+			// 1 m over radius 0.25 is 4 rad, halved by the wheel panel: 2 rad about the axle (X).
+			Assert.True((new Vector3(0, Mathf.Cos(2), Mathf.Sin(2)) - wheel.localRotation * Vector3.up).magnitude < 0.001f);
 		}
 
 		[Fact]

@@ -11,7 +11,7 @@ namespace Game.Tests
 	public class CoinDevGuiTests
 	{
 		// Plays the main object's part: draws the dev GUI in the frame's OnGUI.
-		class GuiHost : MonoBehaviour { void OnGUI() { DevGUI_BCS.OnGUI(); } }
+		internal class GuiHost : MonoBehaviour { void OnGUI() { DevGUI_BCS.OnGUI(); } }
 
 		const string CG_A = "<coin-group name=\"CG_A\"><clone-number>2</clone-number><clone-space>0.1</clone-space><horizontal>0.3</horizontal><reverse>true</reverse><id>line_01</id></coin-group>";
 		const string CG_B = "<coin-group name=\"CG_B\"><clone-number>3</clone-number><ignore>true</ignore><id>line_02</id></coin-group>";
