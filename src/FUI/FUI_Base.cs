@@ -287,7 +287,7 @@ namespace FUI
 		}
 
 		// -------------------------------------------------------------------
-		// Atlas pieces: the area is cut by its margins (l, r for 31, t, b for 13).
+		// Atlas pieces: the area is cut by its margins (l, r for 31, t, b for 13, all four for 33).
 
 		protected Rect_QUALARA[][] getBound_13(string p_tex, out string p_td, out FUI_Map p_map)
 		{
@@ -338,10 +338,31 @@ namespace FUI
 			};
 		}
 
+		/// <summary>The columns of the 31 cut crossed with the rows of the 13 cut: three rows of three.</summary>
+		protected Rect_QUALARA[][] getBound_33(string p_tex, out string p_td, out FUI_Map p_map)
+		{
+			var v_cols = getBound_31(p_tex, out p_td, out p_map);
+			if (null == v_cols) return null;
+
+			var v_rows = getBound_13(p_tex, out p_td, out p_map);
+			var v_aa = new Rect_QUALARA[3][];
+
+			for (int i = 0; i < 3; i++)
+			{
+				v_aa[i] = new Rect_QUALARA[3];
+				for (int j = 0; j < 3; j++)
+				{
+					v_aa[i][j] = (Rect_QUALARA)new Rect(v_cols[0][j].xMin, v_rows[i][0].yMin, v_cols[0][j].width, v_rows[i][0].height);
+				}
+			}
+
+			return v_aa;
+		}
+
 		/// <summary>
-		/// Places the widget and builds its mesh from the piece table (3x1: 13, 1x2: 21, 1x3: 31,
-		/// 1x1: plain; none: no mesh). The position is the bound's centre measured from the
-		/// canvas centre, or from the host's centre when there is a host, y up.
+		/// Places the widget and builds its mesh from the piece table (see P_creatQuad; none: no
+		/// mesh). The position is the bound's centre measured from the canvas centre, or from the
+		/// host's centre when there is a host, y up.
 		/// x, y: the atlas origin in the texture; w, h: texels per piece unit (TexturePacker frames
 		/// are texels from the corner, so 0, 0 and 1, 1).
 		/// </summary>
@@ -372,17 +393,22 @@ namespace FUI
 				return v_pos;
 			}
 
-			Mesh v_mesh;
-			int v_texW = p_mc.Map.TexX, v_texH = p_mc.Map.TexY;
-
-			if (3 == v_aa.Length) v_mesh = Geometry_QUALARA.creatQuad_13(p_mc.Bound, p_x, p_y, v_texW, v_texH, p_w, p_h, v_aa);
-			else if (2 == v_aa[0].Length) v_mesh = Geometry_QUALARA.creatQuad_21(p_mc.Bound, p_x, p_y, v_texW, v_texH, p_w, p_h, v_aa);
-			else if (3 == v_aa[0].Length) v_mesh = Geometry_QUALARA.creatQuad_31(p_mc.Bound, p_x, p_y, v_texW, v_texH, p_w, p_h, v_aa);
-			else v_mesh = Geometry_QUALARA.creatQuad(p_mc.Bound, p_x, p_y, v_texW, v_texH, p_w, p_h, v_aa);
+			var v_mesh = P_creatQuad(p_mc.Bound, p_x, p_y, p_mc.Map.TexX, p_mc.Map.TexY, p_w, p_h, v_aa);
 
 			Geometry_QUALARA.Generate(v_mesh, p_mc.GO, p_mc.Mtrl, v_pos);
 
 			return v_pos;
+		}
+
+		/// <summary>The mesh of a piece table by its shape (3x3: 33, 3x1: 13, 1x2: 21, 1x3: 31, 1x1: plain).</summary>
+		protected static Mesh P_creatQuad(Rect_QUALARA p_geo, int p_x, int p_y, int p_texW, int p_texH, int p_tdW, int p_tdH, Rect_QUALARA[][] p_aa)
+		{
+			if (3 == p_aa.Length && 3 == p_aa[0].Length) return Geometry_QUALARA.creatQuad_33(p_geo, p_x, p_y, p_texW, p_texH, p_tdW, p_tdH, p_aa);
+			if (3 == p_aa.Length) return Geometry_QUALARA.creatQuad_13(p_geo, p_x, p_y, p_texW, p_texH, p_tdW, p_tdH, p_aa);
+			if (2 == p_aa[0].Length) return Geometry_QUALARA.creatQuad_21(p_geo, p_x, p_y, p_texW, p_texH, p_tdW, p_tdH, p_aa);
+			if (3 == p_aa[0].Length) return Geometry_QUALARA.creatQuad_31(p_geo, p_x, p_y, p_texW, p_texH, p_tdW, p_tdH, p_aa);
+
+			return Geometry_QUALARA.creatQuad(p_geo, p_x, p_y, p_texW, p_texH, p_tdW, p_tdH, p_aa);
 		}
 
 		/// <summary>"x,y,w,h" per piece, pieces split by ";", rows by "|".</summary>

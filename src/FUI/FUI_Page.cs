@@ -863,7 +863,7 @@ namespace FUI
 			P_postCreate(v_pos, false);
 		}
 
-		Rect_QUALARA[][] P_getBound(out FUI_Map p_map)
+		virtual protected Rect_QUALARA[][] P_getBound(out FUI_Map p_map)
 		{
 			Rect_QUALARA[][] v_aa = getBound_31(XNT_Texture, out XNT_TD, out p_map);
 			int v_i;
@@ -995,6 +995,9 @@ namespace FUI
 			v_vts[10].x = x + v_rightWidth;
 			v_vts[11].x = x + v_rightWidth;
 
+			// The rows below (a 33 has three) follow the first.
+			for (int i = 12; i < v_vts.Length; i++) v_vts[i].x = v_vts[i % 12].x;
+
 			v_mesh.vertices = v_vts;
 		}
 
@@ -1047,7 +1050,7 @@ namespace FUI
 		public override void CreateMesh()
 		{
 			var v_mtrl = P_takeMtrl();
-			var v_mesh = Geometry_QUALARA.creatQuad_31(
+			var v_mesh = P_creatQuad(
 				(Rect_QUALARA)CQ_Geo,
 				(int)CQ_UV.x, (int)CQ_UV.y, (int)CQ_UV.width, (int)CQ_UV.height,
 				(int)CQ_TD.x, (int)CQ_TD.y,
@@ -1064,6 +1067,54 @@ namespace FUI
 			P_Attach(null);
 
 			CreateMesh_Sub();
+		}
+	}
+	/// <summary>
+	/// The area cut by all four margins into three rows of three: the corners keep their size, the
+	/// edges stretch along one axis and the centre along both. It is built, rebuilt and resized as
+	/// a 31 in three rows; the mirrors and the flips of 31H and 31HV apply to every row.
+	/// </summary>
+	public class FUI__Puzzle_33 : FUI__Puzzle_31
+	{
+		public FUI__Puzzle_33() { }
+
+		override protected Rect_QUALARA[][] P_getBound(out FUI_Map p_map)
+		{
+			Rect_QUALARA[][] v_aa = getBound_33(XNT_Texture, out XNT_TD, out p_map);
+			int v_i;
+
+			// Tweak, Switch
+			int.TryParse(XNT_UVmir_H, out v_i);
+			if (0 != v_i)
+			{
+				foreach (var v_row in v_aa)
+				{
+					var v_swapRect = v_row[0];
+					v_row[0] = v_row[2];
+					v_row[2] = v_swapRect;
+
+					foreach (var v_rc in v_row) v_rc.flipH();
+				}
+			}
+
+			if (Flip31_H)
+			{
+				foreach (var v_row in v_aa)
+				{
+					v_row[2] = (Rect_QUALARA)v_row[0].Raw;
+					v_row[2].flipH();
+					if (Flip31_V) v_row[2].flipV();
+				}
+			}
+
+			// Tweak, Upside
+			int.TryParse(XNT_UVmir_V, out v_i);
+			if (0 != v_i)
+			{
+				foreach (var v_row in v_aa) foreach (var v_rc in v_row) v_rc.flipV();
+			}
+
+			return v_aa;
 		}
 	}
 }

@@ -23,7 +23,7 @@ namespace FUI
 		public FUI_Button() { }
 		override public float DefaultZ { get { return -7f; } }
 	}
-	public class FUI_Button33 : FUI_Base
+	public class FUI_Button33 : FUI__Puzzle_33
 	{
 		public const string XnTag = "btn33";
 		public FUI_Button33() { }
@@ -41,25 +41,28 @@ namespace FUI
 		public FUI_Dialog2() { }
 		override public float DefaultZ { get { return -2f; } }
 	}
-	public class FUI_Dialog33 : FUI_Base
+	public class FUI_Dialog33 : FUI__Puzzle_33
 	{
 		public const string XnTag = "dlg33";
 		public FUI_Dialog33() { }
 		override public float DefaultZ { get { return -2f; } }
 	}
-	public class FUI_Dialog33H : FUI_Base
+	public class FUI_Dialog33H : FUI__Puzzle_33
 	{
 		public const string XnTag = "dlg33h";
 		public FUI_Dialog33H() { }
 		override public float DefaultZ { get { return -2f; } }
+		override protected bool Flip31_H { get { return true; } }
 	}
-	public class FUI_Dialog33HV : FUI_Base
+	public class FUI_Dialog33HV : FUI__Puzzle_33
 	{
 		public const string XnTag = "dlg33hv";
 		public FUI_Dialog33HV() { }
 		override public float DefaultZ { get { return -2f; } }
+		override protected bool Flip31_H { get { return true; } }
+		override protected bool Flip31_V { get { return true; } }
 	}
-	public class FUI_Dialog33Sub : FUI_Base
+	public class FUI_Dialog33Sub : FUI__Puzzle_33
 	{
 		public const string XnTag = "dlg33sub";
 		public FUI_Dialog33Sub() { }
@@ -107,13 +110,13 @@ namespace FUI
 		public FUI_FontBG2() { }
 		override public float DefaultZ { get { return -12f; } }
 	}
-	public class FUI_FontBG33 : FUI_Base
+	public class FUI_FontBG33 : FUI__Puzzle_33
 	{
 		public const string XnTag = "fbg33";
 		public FUI_FontBG33() { }
 		override public float DefaultZ { get { return -12f; } }
 	}
-	public class FUI_FontBG33Sub : FUI_Base
+	public class FUI_FontBG33Sub : FUI__Puzzle_33
 	{
 		public const string XnTag = "fbg33sub";
 		public FUI_FontBG33Sub() { }
@@ -137,7 +140,7 @@ namespace FUI
 		public FUI_Img() { }
 		override public float DefaultZ { get { return -6f; } }
 	}
-	public class FUI_Image33 : FUI_Base
+	public class FUI_Image33 : FUI__Puzzle_33
 	{
 		public const string XnTag = "img33";
 		public FUI_Image33() { }

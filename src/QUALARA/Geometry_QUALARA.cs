@@ -5,7 +5,7 @@ namespace QUALARA
 	/// <summary>
 	/// UI meshes cut into pieces. The geometry is centred on the widget: x from -w/2 to w/2, y from
 	/// h/2 down to -h/2. Every piece is one quad of four vertices, LT, LB, RB, RT, and the pieces
-	/// follow the piece table row by row (13: top, middle, bottom; 21 and 31: left to right).
+	/// follow the piece table row by row (13: top, middle, bottom; 21, 31 and each row of 33: left to right).
 	/// UVs: an atlas of texels at (x, y) in a texture of texW x texH, a piece unit being tdW x tdH
 	/// texels; pieces are pixel rects with a top-left origin, a flipped rect mirrors its piece.
 	/// </summary>
@@ -45,6 +45,21 @@ namespace QUALARA
 
 			return P_create(p_geo, p_x, p_y, p_texW, p_texH, p_tdW, p_tdH, p_aa,
 				new float[] { v_l, Mathf.Abs(p_geo.width) - v_l - v_r, v_r }, new float[] { Mathf.Abs(p_geo.height) });
+		}
+
+		/// <summary>
+		/// Three rows of three columns: the corners keep their size, the edges stretch along one
+		/// axis and the centre along both.
+		/// </summary>
+		public static Mesh creatQuad_33(Rect_QUALARA p_geo, int p_x, int p_y, int p_texW, int p_texH, int p_tdW, int p_tdH, Rect_QUALARA[][] p_aa)
+		{
+			float v_l = Mathf.Abs(p_aa[0][0].width);
+			float v_r = Mathf.Abs(p_aa[0][2].width);
+			float v_t = Mathf.Abs(p_aa[0][0].height);
+			float v_b = Mathf.Abs(p_aa[2][0].height);
+
+			return P_create(p_geo, p_x, p_y, p_texW, p_texH, p_tdW, p_tdH, p_aa,
+				new float[] { v_l, Mathf.Abs(p_geo.width) - v_l - v_r, v_r }, new float[] { v_t, Mathf.Abs(p_geo.height) - v_t - v_b, v_b });
 		}
 
 		/// <summary>One row of pieces, each as wide as its rect (glyphs of a number).</summary>

@@ -11,7 +11,8 @@ namespace Game.Tests
 {
 	public class UITests
 	{
-		// A manager with one 100x100 atlas "t": "bar" is 100x20 with end pieces 10 (left) and 30 (right)
+		// A manager with one 100x100 atlas "t": "bar" is 100x20 with end pieces 10 (left) and 30 (right);
+		// "box" is 40x40 at (20,40) with margins 4 (left), 8 (right), 6 (top), 10 (bottom)
 		static FUI_Mgr P_Mgr()
 		{
 			Engine.Clear();
@@ -22,6 +23,12 @@ namespace Game.Tests
 			bar.Margin.xMax = 30;
 			map.Dict["bar"] = bar;
 			map.Dict["dot"] = new FUI_Area { UV = (Rect_QUALARA)new Rect(0, 50, 10, 10) };
+			var box = new FUI_Area { UV = (Rect_QUALARA)new Rect(20, 40, 40, 40) };
+			box.Margin.xMin = 4;
+			box.Margin.xMax = 8;
+			box.Margin.yMin = 6;
+			box.Margin.yMax = 10;
+			map.Dict["box"] = box;
 			mgr.Maps["t"] = map;
 			return mgr;
 		}
@@ -129,6 +136,45 @@ namespace Game.Tests
 			Assert.Equal(-90f, v[3].x);
 			Assert.Equal(new[] { 10f, -10f, -10f, 10f }, new[] { v[0].y, v[1].y, v[2].y, v[3].y });   // LT LB RB RT
 			Assert.Equal(new[] { 370f, 370f, 370f, 370f, 400f, 400f }, new[] { v[6].x, v[7].x, v[8].x, v[9].x, v[10].x, v[11].x });
+		}
+
+		[Fact]
+		public void Puzzle33_CutsNinePieces_HMirrorsTheLeftColumn_ResizesEveryRow()
+		{
+			string log;
+			var page = P_Page(P_Mgr(),
+				W("dlg33_n", "<texture>box</texture><bound>0,0,200,100</bound>") +
+				W("dlg33h_m", "<texture>box</texture><bound>0,0,200,100</bound>") +
+				W("dlg33hv_r", "<texture>box</texture><bound>0,0,200,100</bound>") +
+				W("dlg33_x", "<texture>box</texture><bound>0,0,200,100</bound><uvmir_h>1</uvmir_h><uvmir_v>1</uvmir_v>"), out log);
+
+			// quads row by row, LT LB RB RT each: corners at the margins' sizes, the centre takes the rest
+			var n = (FUI__Puzzle_33)page.Dict["dlg33_n"];
+			var v = Verts(n);
+			var uv = UVs(n);
+			Assert.Equal(36, v.Length);
+			Assert.Equal(new[] { new Vector3(-100, 50, 0), new Vector3(-96, 44, 0) }, new[] { v[0], v[2] });     // top left 4x6
+			Assert.Equal(new[] { new Vector3(-96, 44, 0), new Vector3(92, -40, 0) }, new[] { v[16], v[18] });    // centre
+			Assert.Equal(new[] { new Vector3(92, -40, 0), new Vector3(100, -50, 0) }, new[] { v[32], v[34] });   // bottom right 8x10
+			Assert.Equal(new[] { 0.2f, 0.6f, 0.24f, 0.54f, 0.52f, 0.3f, 0.6f, 0.2f },
+				new[] { uv[0].x, uv[0].y, uv[2].x, uv[2].y, uv[32].x, uv[32].y, uv[34].x, uv[34].y }, new Tol());
+
+			// 33H: the right column is the left one mirrored (4 wide); 33HV also turns it upside down
+			var m = page.Dict["dlg33h_m"];
+			Assert.Equal(new[] { 96f, 96f }, new[] { Verts(m)[8].x, Verts(m)[32].x });
+			Assert.Equal(new[] { 0.24f, 0.6f, 0.2f, 0.54f, 0.24f, 0.3f, 0.2f, 0.2f },
+				new[] { UVs(m)[8].x, UVs(m)[8].y, UVs(m)[10].x, UVs(m)[10].y, UVs(m)[32].x, UVs(m)[32].y, UVs(m)[34].x, UVs(m)[34].y }, new Tol());
+			var r = page.Dict["dlg33hv_r"];
+			Assert.Equal(new[] { 0.24f, 0.54f, 0.2f, 0.6f }, new[] { UVs(r)[8].x, UVs(r)[8].y, UVs(r)[10].x, UVs(r)[10].y }, new Tol());
+
+			// both mirrors: the top right corner (8 wide) comes first, flipped both ways
+			var x = page.Dict["dlg33_x"];
+			Assert.Equal(-92f, Verts(x)[2].x);
+			Assert.Equal(new[] { 0.6f, 0.54f, 0.52f, 0.6f }, new[] { UVs(x)[0].x, UVs(x)[0].y, UVs(x)[2].x, UVs(x)[2].y }, new Tol());
+
+			n.Resize(300);
+			v = Verts(n);
+			Assert.Equal(new[] { -100f, 192f, 200f, 192f, 200f }, new[] { v[0].x, v[8].x, v[11].x, v[32].x, v[35].x });
 		}
 
 		[Theory]
