@@ -21,7 +21,6 @@ namespace Host
 			P_New("Camera_Main", P_New("Pivot", rig)).gameObject.AddComponent<Camera>();
 			// AutoCam's Awake looks for the camera below the rig, so the camera comes first.
 			rig.gameObject.AddComponent<AutoCam>();
-			rig.gameObject.AddComponent<CameraSpeciallyEffect>();
 
 			Transform stage = P_New("Stage", null);
 			P_New("Cars", stage);
@@ -43,6 +42,9 @@ namespace Host
 			P_New("NPC", null);
 
 			new GameObject("Boot").AddComponent<Boot_BCS>();
+			// After the boot component, so that the effect's Start saves the view that the camera
+			// config gives once the start-up steps are done.
+			rig.gameObject.AddComponent<CameraSpeciallyEffect>();
 
 			int frames = 0;
 			while (Time.time < Seconds)

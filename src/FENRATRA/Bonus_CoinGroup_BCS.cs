@@ -63,18 +63,16 @@ namespace FENRATRA
 
 		/// <summary>
 		/// Rebuilds the clones and moves the line by Horizontal (x) and Vertical (y).
-		/// p_clear: only removes the coins and the clones. p_init: first apply after Load, builds the line's
-		/// own coins (later applies only move them). p_log: logs the config.
+		/// p_init: first apply after Load, builds the line's own coins (later applies only move them).
+		/// Every caller passes false for p_clear and p_log, which are not read.
 		/// </summary>
 		public void Apply(bool p_clear, bool p_init, bool p_log){
 			if(null == m_TF_Cloned)
 				m_TF_Cloned = GO_QUALARA.New(name, Bonus_CoinMgr_BCS.TF_Container_Cloned);
 			GO_QUALARA.destroyChildren(m_TF_Cloned);
 			Bonus_CoinMgr_BCS.Dirty_Cloned = true;
-			if(p_clear || p_init)
+			if(p_init)
 				GO_QUALARA.destroyChildren(transform);
-			if(p_clear)
-				return;
 
 			if(p_init && !Config.Ignore)
 				P_Create_Coins();
@@ -90,8 +88,6 @@ namespace FENRATRA
 				cg.P_Create_Coins();
 				cg.P_Measure();
 			}
-			if(p_log)
-				Debug_BCS.Log("CoinGroup " + name + ": clone " + Config.CloneCount + " x " + Config.CloneSpace + ", h " + Config.Horizontal + ", v " + Config.Vertical);
 		}
 
 		void P_Create_Coins(){

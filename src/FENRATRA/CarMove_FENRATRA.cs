@@ -161,8 +161,7 @@ namespace FENRATRA
 		}
 
 		/// <summary>
-		/// Cuts the speed to p_speed and keeps it there for p_msec milliseconds. The meaning of the
-		/// flag is not known; the only call passes false and it changes nothing here.
+		/// Cuts the speed to p_speed and keeps it there for p_msec milliseconds; p_flag is not read.
 		/// </summary>
 		public void Slowdown(float p_speed, float p_msec, bool p_flag)
 		{

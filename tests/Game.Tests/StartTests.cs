@@ -55,6 +55,23 @@ namespace Game.Tests
 			Assert.Same(user, Car_FENRATRA.User);
 		}
 
+		// As the host adds it: after the boot component, so the effect saves the camera config's view.
+		[Fact]
+		public void CameraCutRestoresTheCameraConfigView()
+		{
+			P_Scene();
+			new GameObject("Boot").AddComponent<Boot_BCS>();
+			var cse = GO_QUALARA.Find("/Cameras/CarCameraRig").gameObject.AddComponent<CameraSpeciallyEffect>();
+			Engine.Frame();
+			Engine.Frame();
+			Transform cam = GO_QUALARA.Find(CameraSpeciallyEffect.CAMERANAME);
+			cse.ChangeCameraSimple01();
+			cse.ChangeCameraSimple03();
+			Assert.Equal("Pivot", cam.parent.name);
+			Assert.True((new Vector3(0, 1.2f, -5) - cam.localPosition).magnitude < 0.001f, cam.localPosition.ToString());
+			Assert.True((new Vector3(8, 0, 0) - cam.localEulerAngles).magnitude < 0.001f, cam.localEulerAngles.ToString());
+		}
+
 		// The main object acts on the step: the shoot challenge enters its free-play race, and
 		// Yes in the unlock-chase dialog ends the game and unloads it.
 		[Fact]
