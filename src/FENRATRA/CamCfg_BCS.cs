@@ -1,4 +1,5 @@
 using QUALARA;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -541,7 +542,7 @@ namespace FENRATRA
 			string text = P_getText(p_xn, out p_valid);
 			float result;
 
-			float.TryParse(text, out result);
+			float.TryParse(text, CultureInfo.InvariantCulture, out result);
 
 			return result;
 		}

@@ -51,9 +51,10 @@ public class Camera_UI_BCS : Sys.MonoBase
 			{
 				m_Redraw = false;
 				
-				// The text only changes when Disp is nonzero, but m_Redraw is cleared either way.
+				// The text only changes, and shows, when Disp is nonzero, but m_Redraw is cleared either way.
 				if( GameCfg_FENRATRA.Debug_Cfg.FPS.Disp != 0 )
 				{
+					m_TM.gameObject.SetActive(true);
 					m_TM.text = "FPS:" + m_FPS.FPS.ToString( "F1" ) + "    " + m_ExtraOSD;
 				}
 			}
@@ -83,7 +84,7 @@ public class Camera_UI_BCS : Sys.MonoBase
 			mat.mainTexture = m_TM.font.material.mainTexture;
 			mat.SetColor( "_Color", m_TM.color );
 			renderer.sharedMaterial = mat;
-			// The object starts inactive, yet Update still writes its text.
+			// The object starts inactive; Update shows it once Disp is nonzero.
 			objFPS.gameObject.SetActive(false);
 		}
 	}

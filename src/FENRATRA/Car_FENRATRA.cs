@@ -56,8 +56,6 @@ namespace FENRATRA
 
             public void Init(Transform p_tf)
             {
-                Term();
-
                 string name_lc = p_tf.name.ToLower();
                 if (-1 != name_lc.IndexOf("_rear")) {
                     // The lamp's own material is kept before the renderer is switched to the
@@ -256,6 +254,7 @@ namespace FENRATRA
             m_Cldr = p_cldr;
             Model = p_go;
 
+            m_Light.Term();
             QUALARA.GO_QUALARA.Traversal_TF(p_go.transform, E_Node_Car, p_go.name);
 
             int i;

@@ -73,7 +73,9 @@ namespace FENRATRA
 				}else{
 					// Entries not found by Attach are looked up again here.
 					m_GO_SpeedLines[i_cnt] = GO_QUALARA.Find_GO(GODir+(GON_SpeedLine+(i_cnt+1)));
-					m_GO_SpeedLines[i_cnt].SetActive(false);
+					if (null != m_GO_SpeedLines[i_cnt]) {
+						m_GO_SpeedLines[i_cnt].SetActive(false);
+					}
 				}
 			}
 		}

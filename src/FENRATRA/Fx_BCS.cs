@@ -63,7 +63,7 @@ namespace FENRATRA
 
 			// The copy keeps the shared mesh asset unchanged. The remap builds on the renderer's
 			// current UVs, so running it twice on the same renderer compounds the scaling.
-			Mesh t_mesh = (Mesh)UnityEngine.Object.Instantiate(p_rend.mesh);
+			Mesh t_mesh = null == p_rend.mesh ? null : (Mesh)UnityEngine.Object.Instantiate(p_rend.mesh);
 			p_rend.mesh = t_mesh;
 
 			if (null == t_mesh) {

@@ -11,7 +11,7 @@ namespace FENRATRA
 	{
 		public enum MainStep
 		{
-			Setup_Enter, Game_Enter, Main_Enter,
+			Setup_Enter, Game_Enter, Main_Enter, Chara_Enter,
 			/// <summary>In game: the race that Game_Enter loaded runs until Game_BCS.Step is End.</summary>
 			Game_Run,
 		}

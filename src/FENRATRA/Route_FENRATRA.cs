@@ -1,5 +1,6 @@
 using UnityEngine;
 using QUALARA;
+using System.Globalization;
 
 namespace FENRATRA
 {
@@ -114,7 +115,7 @@ namespace FENRATRA
 			s.Ary_Dist = new float[xp.length()];
 			for (int i = 0; i < s.Ary_Pos.Length; ++i) {
 				string[] ary = xp.eq(i).text().Split(',');
-				s.Ary_Pos[i] = new Vector3(float.Parse(ary[0]), float.Parse(ary[1]), float.Parse(ary[2]));
+				s.Ary_Pos[i] = new Vector3(float.Parse(ary[0], CultureInfo.InvariantCulture), float.Parse(ary[1], CultureInfo.InvariantCulture), float.Parse(ary[2], CultureInfo.InvariantCulture));
 			}
 			// The ring closes from the last point back to the first.
 			for (int i = 0; i < s.Ary_Pos.Length; ++i) {

@@ -60,7 +60,8 @@ namespace FENRATRA
                 m_TF_Skyball = null;
             }
 
-            // The material created in Load is only dropped here, not destroyed.
+            // The material created in Load is destroyed with the sky.
+            Object.Destroy(m_Mtrl);
             m_Mtrl = null;
 
             Cam = null;

@@ -13,7 +13,7 @@ namespace FENRATRA
 		}
 
 		/// <summary>
-		/// Every exit from the about screen returns to setup; the callers differ only in what they
+		/// Every exit from the about screen shows setup again; the callers differ only in what they
 		/// set afterwards.
 		/// </summary>
 		private static void P_Cleanup()
@@ -31,7 +31,8 @@ namespace FENRATRA
 		public static void To_Chara()
 		{
 			P_Cleanup();
-			// Set after cleanup, so leaving the character screen returns to setup.
+			// Set after cleanup: the character screen is entered, and leaving it returns to setup.
+			Main_BCS.Step = Main_BCS.MainStep.Chara_Enter;
 			UIEV_Chara.Step_Back = Main_BCS.MainStep.Setup_Enter;
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using QUALARA;
 
 namespace FENRATRA
@@ -49,7 +50,7 @@ namespace FENRATRA
 			for (int i = 0; i < xn.length(); ++i) {
 				iXmlNode_QUALARA xl = xn.eq(i);
 				StoryData data = new StoryData();
-				data.Ary_AtkRatio = Array.ConvertAll(xl.children("atk-ratio").text().Split(','), float.Parse);
+				data.Ary_AtkRatio = Array.ConvertAll(xl.children("atk-ratio").text().Split(','), s => float.Parse(s, CultureInfo.InvariantCulture));
 				data.Stage = Load_Stage(xl);
 				data.Ary_AI = Load_AI(xl);
 				Story.List_Level.Add(data);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using QUALARA;
 
@@ -43,7 +44,7 @@ namespace FENRATRA
 				FreeData data = new FreeData();
 				data.Arena = new Arena_BCS();
 				data.Arena.ID = xd.attr_Int("arena");
-				data.Ary_AtkRatio = Array.ConvertAll(xd.children("atk-ratio").text().Split(','), float.Parse);
+				data.Ary_AtkRatio = Array.ConvertAll(xd.children("atk-ratio").text().Split(','), s => float.Parse(s, CultureInfo.InvariantCulture));
 				data.Stage = Value_BCS.Load_Stage(xd);
 				data.Ary_AI = Value_BCS.Load_AI(xd);
 				int mode = (int)Enum.Parse(typeof(Game_BCS.PlayMode), xd.attr("mode"));

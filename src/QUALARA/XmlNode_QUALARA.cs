@@ -1,5 +1,6 @@
 namespace QUALARA {
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -49,7 +50,7 @@ public class XmlNode_QUALARA : iXmlNode_QUALARA {
 	}
 	public float attr_Float( string p_name ){
 		float	v;
-		float.TryParse( attr( p_name ), out v );
+		float.TryParse( attr( p_name ), CultureInfo.InvariantCulture, out v );
 		return v;
 	}
 	// Sets the attribute on every element of the set

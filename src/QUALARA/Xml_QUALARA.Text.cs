@@ -11,7 +11,7 @@ public static class Xml_QUALARA {
 	}
 	public static float parseText_Float( iXmlNode_QUALARA p_xn ){
 		float	v;
-		float.TryParse( p_xn.text(), out v );
+		float.TryParse( p_xn.text(), System.Globalization.CultureInfo.InvariantCulture, out v );
 		return v;
 	}
 	// "true" in any letter case, or "1"

@@ -398,10 +398,12 @@ public class Xml_UI {
 			p_xn.traversalChildren( P_Parse_Area,
 									p_ud );
 			// コールバック
-			pcb.CB_Item(	p_xn.attr( AttrKey_Name ),
-							pcb.File,
-							pcb.Rect_Area.Raw,
-							pcb.Rect_Margin.Raw );
+			if( pcb.CB_Item != null ){
+				pcb.CB_Item(	p_xn.attr( AttrKey_Name ),
+								pcb.File,
+								pcb.Rect_Area.Raw,
+								pcb.Rect_Margin.Raw );
+			}
 			break;}
 		}
 		return true;

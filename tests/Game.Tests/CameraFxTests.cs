@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using FENRATRA;
 using QUALARA;
@@ -57,11 +58,19 @@ namespace Game.Tests
 
 		Transform Child(string name) { return m_User.transform.Find(name + "(Clone)"); }
 
-		[Fact]
-		public void CameraConfig_AppliesSpringPivotAndCamera()
+		// The config's numbers use a dot, whatever the device's decimal separator.
+		[Theory]
+		[InlineData(".")]
+		[InlineData(",")]
+		public void CameraConfig_AppliesSpringPivotAndCamera(string separator)
 		{
 			Scene();
-			CamCfg_BCS.Load_Defaut().Apply(m_Cam);
+			var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			culture.NumberFormat.NumberDecimalSeparator = separator;
+			culture.NumberFormat.NumberGroupSeparator = "," == separator ? "." : ",";
+			CultureInfo.CurrentCulture = culture;
+			try { CamCfg_BCS.Load_Defaut().Apply(m_Cam); }
+			finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
 			Assert.Equal(5f, m_Rig.m_TurnSpeed);
 			Assert.Equal(new Vector3(0, 1.5f, 0), m_Cam.transform.parent.localPosition);
 			Assert.Equal(new Vector3(0, 1.2f, -5), m_Cam.transform.localPosition);
@@ -169,13 +178,16 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(1, new float[] { 1, 0 }, true)]
-		[InlineData(1, new float[] { 0, 1 }, false)]
-		[InlineData(2, new float[] { 0, 1 }, true)]
-		public void Missile_LevelRatioAtRankMinusOne(int rank, float[] ratios, bool attack)
+		[InlineData(1, new float[] { 1, 0 }, true, Game_BCS.PlayType.Story)]
+		[InlineData(1, new float[] { 0, 1 }, false, Game_BCS.PlayType.Story)]
+		[InlineData(2, new float[] { 0, 1 }, true, Game_BCS.PlayType.Story)]
+		[InlineData(2, new float[] { 0, 1 }, true, Game_BCS.PlayType.Free)]
+		public void Missile_LevelRatioAtRankMinusOne(int rank, float[] ratios, bool attack, Game_BCS.PlayType type)
 		{
 			Scene();
+			Game_BCS.GameType = type;
 			Value_BCS.Story.Current.Ary_AtkRatio = ratios;
+			Value_BCS.Free.Current = new Value_Free_BCS.FreeData { Ary_AtkRatio = ratios };
 			m_User.Rank = rank;
 			CarAICtr_BCS.aIMissileDic["2"] = null;
 			Assert.Equal(attack, Run(450, () => StartAIMissile));
@@ -226,6 +238,8 @@ namespace Game.Tests
 			Assert.Equal(8, screen.childCount);
 			FX_Screen.Disp_Win = false;
 			Assert.Equal(6, screen.childCount);
+			GO_QUALARA.Destroy(GO_QUALARA.Find("/FX_Screen/FX_suduxian06"));
+			FX_Screen.Dis_SpeedLine_Disappear();	// a line missing from the scene is skipped
 		}
 
 		static ParticleSystemRenderer Particles(string name, Transform parent)

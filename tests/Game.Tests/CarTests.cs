@@ -183,6 +183,7 @@ namespace Game.Tests
 			var body = Node("character_car_body", root);
 			var cldr = Node("collider_front_left", root);
 			var lamp = Node("light_rear_left", root);
+			var lamp_r = Node("light_rear_right", root);
 			var cc = new CarCollision_FENRATRA();
 			var car = root.gameObject.AddComponent<Car_FENRATRA>();
 			car.Init(root.gameObject, cc);
@@ -200,6 +201,7 @@ namespace Game.Tests
 			Assert.True(body.renderer.enabled);
 			new Car_FENRATRA.CarLight().Framemove(GO_QUALARA.New("cam", null).gameObject.AddComponent<Camera>());
 			Assert.Equal(90f, lamp.localEulerAngles.x, 1);
+			Assert.Equal(90f, lamp_r.localEulerAngles.x, 1);
 		}
 
 		[Fact]

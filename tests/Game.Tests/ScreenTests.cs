@@ -30,7 +30,7 @@ namespace Game.Tests
 		static bool P_Shown(Component p_c) { return p_c.gameObject.activeSelf; }
 
 		[Fact]
-		public void AboutShowsVersionOverSetupAndEveryExitReturnsToSetup()
+		public void AboutShowsVersionOverSetupAndToCharaEntersCharaThatReturnsToSetup()
 		{
 			P_Reset();
 			UIEV_About.Init();
@@ -42,7 +42,7 @@ namespace Game.Tests
 			UIEV_About.To_Chara();
 			Assert.False(P_Shown(UI3D.About.Page));
 			Assert.True(P_Shown(UI3D.Setup.Page));
-			Assert.Equal(Main_BCS.MainStep.Setup_Enter, Main_BCS.Step);
+			Assert.Equal(Main_BCS.MainStep.Chara_Enter, Main_BCS.Step);
 			Assert.Equal(Main_BCS.MainStep.Setup_Enter, UIEV_Chara.Step_Back);
 		}
 

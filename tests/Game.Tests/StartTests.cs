@@ -55,6 +55,21 @@ namespace Game.Tests
 			Assert.Same(user, Car_FENRATRA.User);
 		}
 
+		// The game config's debug/fps/disp switches the UI camera's readout on.
+		[Fact]
+		public void FpsReadoutShowsOnceTheConfigSwitchesItOn()
+		{
+			P_Scene();
+			new GameObject("Boot").AddComponent<Boot_BCS>();
+			Engine.Frame();
+			Assert.True(null == GameObject.Find("/FPS"));	// off in Game.xml
+			GameCfg_FENRATRA.Debug_Cfg.FPS.Disp = 1;
+			Camera_UI_BCS.ExtraOSD = "osd";
+			Engine.Frame();
+			GameCfg_FENRATRA.Debug_Cfg.FPS.Disp = 0;
+			Assert.EndsWith("osd", GameObject.Find("/FPS").GetComponent<TextMesh>().text);
+		}
+
 		// As the host adds it: after the boot component, so the effect saves the camera config's view.
 		[Fact]
 		public void CameraCutRestoresTheCameraConfigView()
