@@ -194,7 +194,7 @@ namespace FENRATRA
 		private void P_Drive(float p_dt)
 		{
 			// While the dev GUI is on, the user car's top speed is the speed panel's, which is in km/h.
-			float top = m_isUser && DevGUI_BCS.Enabled ? DevGUI_Speed_BCS.Value / 3.6f : Speed_Basic.Top;
+			float top = m_isUser && DevGUI_BCS.Enabled ? DevGUI_Speed_BCS.Value / SpeedUnit.SM : Speed_Basic.Top;
 			float accel = Speed_Basic.Accel;
 			if (m_Over) {
 				top = 0;

@@ -924,7 +924,7 @@ namespace FENRATRA
 
             cfg.Apply(cm.Speed_Basic, cm.Speed_Boost);
             // If Top is in metres per second, multiplying by 3.6 shows km/h, so 50 shows as 180.
-            DevGUI_Speed_BCS.Value = cm.Speed_Basic.Top * 3.6f;
+            DevGUI_Speed_BCS.Value = cm.Speed_Basic.Top * SpeedUnit.SM;
             float times = GameCfg_FENRATRA.Car.Boost_Time;
             if ( Player_BCS.me.Skill_Type == SkillType_BCS.BoostLifeTime) {
                 // Skill_Add is a percentage: Boost_Time 3 with Skill_Add 20 gives 3.6.
