@@ -844,7 +844,7 @@ namespace FENRATRA
         private static void P_loadNPC(int p_cnt)
         {
             initMtrl_NPC();
-            Ary_Obstacle_Extra = new CarMove_FENRATRA[2];
+            Ary_Obstacle_Extra = new CarMove_FENRATRA[obstacle_Extra];
             // Runs before the mode checks, so earlier obstacles are unloaded and the arrays reset
             // even when this mode spawns none.
             Init_NPC( p_cnt, Ary_Obstacle_Extra.Length );
@@ -1029,9 +1029,8 @@ namespace FENRATRA
             else
             {
                 // In the tutorial the last two NPCs get no Lane or LR here; loadExtraNPC places
-                // them later beside the user. This 2 has to match obstacle_Extra and the length of
-                // Ary_Obstacle_Extra.
-                if (p_idx < p_cnt - 2)
+                // them later beside the user.
+                if (p_idx < p_cnt - obstacle_Extra)
                 {
                     cm.Lane = eA + UnityEngine.Random.value * (eZ - eA);
                     cm.LR = UnityEngine.Random.Range(-0.4f, 0.4f);
