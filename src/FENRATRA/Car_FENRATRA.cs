@@ -507,21 +507,21 @@ namespace FENRATRA
         #region Conventional
         private bool E_Node_Car(Transform p_tf, object p_ud)
         {
-            string p3 = p_ud as string;
+            string modelName = p_ud as string;
 
             string name_lc = p_tf.name.ToLower();
-            string[] tmp_3ary = name_lc.Split( new char[]{'_'} );
+            string[] parts = name_lc.Split( new char[]{'_'} );
             bool box = true;
             bool skin = false;
             bool lamp = false;
             // A three-part name whose last part starts with "light" or is "spot" is a lamp. Lamps
             // stay out of the mesh lists and are switched off below.
-            if ( 3 == tmp_3ary.Length ) {
-                if ( tmp_3ary[2].IndexOf(Prefix_Light) == 0 || "spot" == tmp_3ary[2] ) {
+            if ( 3 == parts.Length ) {
+                if ( parts[2].IndexOf(Prefix_Light) == 0 || "spot" == parts[2] ) {
                     lamp = true;
                 }
             }
-            switch (tmp_3ary[0]) {
+            switch (parts[0]) {
                 case Prefix_Visible:
                     if ( lamp ) {
                         break;
@@ -529,15 +529,15 @@ namespace FENRATRA
                     // "character_x" and "character_semi_x" are skinned and get baked.
                     // "character_x_shadow" gets the shadow material and is left out of the merge.
                     // Every other character name is merged.
-                    switch (tmp_3ary.Length) {
+                    switch (parts.Length) {
                         case 2:
                             skin = true;
                             break;
                         case 3:
-                            if ( "semi" == tmp_3ary[1] ) {
+                            if ( "semi" == parts[1] ) {
                                 skin = true;
                                 break;
-                            } else if ( "shadow" == tmp_3ary[2] ) {
+                            } else if ( "shadow" == parts[2] ) {
                                 p_tf.renderer.material = m_Mtrl_Shadow;
                                 box = false;
                                 break;
@@ -554,7 +554,7 @@ namespace FENRATRA
 
             // One-part names return here, so initWheel and the prefix switch only see names that
             // contain an underscore.
-            if ( 1 == tmp_3ary.Length ) {
+            if ( 1 == parts.Length ) {
                 if ( "shadow" == name_lc ) {
                     p_tf.renderer.enabled = false;
                 } else {
@@ -574,7 +574,7 @@ namespace FENRATRA
             // wheel 位置不會在下面判斷到
             initWheel(p_tf, m_CW);
 
-            switch(tmp_3ary[0]) {
+            switch(parts[0]) {
                 case Prefix_Collider:
                     P_Hide(p_tf);
                     P_Init_Collider(p_tf);
@@ -599,7 +599,7 @@ namespace FENRATRA
                     // Only merged nodes with a renderer get their UVs adjusted; shadow nodes do
                     // not.
                     if ( null != p_tf.renderer && box ) {
-                        GRT_Car_BCS.AdjustUV(p_tf, p3);
+                        GRT_Car_BCS.AdjustUV(p_tf, modelName);
                     }
                     break;
             }
@@ -613,16 +613,16 @@ namespace FENRATRA
             bool box = false;
             bool wheel = false;
             string name_lc = p_tf.name.ToLower();
-            string[] tmp_3ary = name_lc.Split( new char[]{'_'} );
-            switch ( tmp_3ary.Length ) {
+            string[] parts = name_lc.Split( new char[]{'_'} );
+            switch ( parts.Length ) {
                 case 2:
                     // "lowpoly_x" becomes the merged renderer that dispType toggles.
-                    if ( "lowpoly" == tmp_3ary[0] ) {
+                    if ( "lowpoly" == parts[0] ) {
                         if ( null != car ) {
                             car.m_Rend_Combined = p_tf.renderer;
                         }
                     } else {
-                        switch (tmp_3ary[1]) {
+                        switch (parts[1]) {
                             case "01":
                             case "02":
                             case "03":
@@ -633,14 +633,14 @@ namespace FENRATRA
                     break;
 
                 case 3:
-                    if ( Prefix_Wheel == tmp_3ary[0] ) {
+                    if ( Prefix_Wheel == parts[0] ) {
                         box = true;
                         wheel = true;
                     }
                     break;
 
                 case 5:
-                    if ( Prefix_Wheel == tmp_3ary[2] ) {
+                    if ( Prefix_Wheel == parts[2] ) {
                         box = true;
                     }
                     break;
@@ -782,7 +782,7 @@ namespace FENRATRA
             // 5 and 6 cars are created.
             int cnt = LoadInfo.List_AI.Count+1;
             UserCar = LoadInfo.List_AI.Count;
-            Car_FENRATRA tmp;
+            Car_FENRATRA car;
             Transform tf_cars = GO_QUALARA.Find("/Stage/Cars");
             Transform tf_tgts = GO_QUALARA.Find("/Stage/CarMoveTarget");
             m_Ary_Cars = new Car_FENRATRA[cnt];
@@ -790,13 +790,13 @@ namespace FENRATRA
             m_Ary_GO_Car = new GameObject[cnt];
             m_Ary_Filename_Car = new string[cnt];
             for (i=0 ; i<LoadInfo.List_AI.Count ; ++i ) {
-                tmp = P_Load_AI(p_stage, i, tf_cars, tf_tgts, UserCar);
-                m_Ary_Cars[i] = tmp;
-                P_adjustScale(tmp);
+                car = P_Load_AI(p_stage, i, tf_cars, tf_tgts, UserCar);
+                m_Ary_Cars[i] = car;
+                P_adjustScale(car);
             }
-            tmp = P_Load_User(p_stage, UserCar, tf_cars, tf_tgts, UserCar);
-            m_Ary_Cars[UserCar] = tmp;
-            P_adjustScale(tmp);
+            car = P_Load_User(p_stage, UserCar, tf_cars, tf_tgts, UserCar);
+            m_Ary_Cars[UserCar] = car;
+            P_adjustScale(car);
 
             Game_BCS.Count_Car = cnt ;
 
@@ -812,14 +812,14 @@ namespace FENRATRA
             // Every child of /NPC must carry a Car_FENRATRA, as Load_NPC adds to each OC_ node.
             // m_CM is set once per child of that node, so the last child's CarMove wins.
             for(i=0 ; i<listObsTF.Count ; ++i) {
-                tmp = listObsTF[i].GetComponent<Car_FENRATRA>();
-                tmp.m_CC = new CarCollision_FENRATRA();
-                tmp.CC.TF = listObsTF[i];
-                m_Ary_Obstacle[i] = tmp;
+                car = listObsTF[i].GetComponent<Car_FENRATRA>();
+                car.m_CC = new CarCollision_FENRATRA();
+                car.CC.TF = listObsTF[i];
+                m_Ary_Obstacle[i] = car;
                 foreach(Transform tfo in listObsTF[i].transform) {
-                    tmp.m_CC.Add_Obstacle(tfo);
-                    tmp.m_CM = tfo.GetComponent<CarMove_FENRATRA>();
-                    tmp.m_CM.CC = tmp.m_CC;
+                    car.m_CC.Add_Obstacle(tfo);
+                    car.m_CM = tfo.GetComponent<CarMove_FENRATRA>();
+                    car.m_CM.CC = car.m_CC;
                 }
             }
         }  // public static void loadData()
@@ -981,12 +981,12 @@ namespace FENRATRA
             }
 
             // Each NPC gets its own slice of the lane range. With Evade 0.2, 4 NPCs and Avoid
-            // 0.05, getA is 0.1 and getG is 0.2. NPC 1 then gets eA 0.3 and eZ 0.45, and its Lane
+            // 0.05, offset is 0.1 and slice is 0.2. NPC 1 then gets eA 0.3 and eZ 0.45, and its Lane
             // is drawn from that span.
-            float getA = GameCfg_FENRATRA.Npc.Generate.Evade / 2;  // 閃
-            float getG = (1 - GameCfg_FENRATRA.Npc.Generate.Evade) / p_cnt;
-            float eA = getA + getG * p_idx;
-            float eZ = eA + getG - GameCfg_FENRATRA.Npc.Generate.Avoid  ;                   // 躲
+            float offset = GameCfg_FENRATRA.Npc.Generate.Evade / 2;  // 閃
+            float slice = (1 - GameCfg_FENRATRA.Npc.Generate.Evade) / p_cnt;
+            float eA = offset + slice * p_idx;
+            float eZ = eA + slice - GameCfg_FENRATRA.Npc.Generate.Avoid  ;                   // 躲
 
             Transform tf_parent = GO_QUALARA.New("OC_" + (p_idx + 1), null);
             tf_parent.parent = p_tf;
@@ -995,12 +995,12 @@ namespace FENRATRA
 
             int model = GameCfg_FENRATRA.Npc.Config.Model_Min + (int)(UnityEngine.Random.value * (GameCfg_FENRATRA.Npc.Config.Model_Max - GameCfg_FENRATRA.Npc.Config.Model_Min + 1));
             // D3 pads to three digits, so model 2 gives "npc002".
-            var npcColorByStageIdx = "npc" + model.ToString("D3");
+            var modelName = "npc" + model.ToString("D3");
 
-            P_LoadAB(p_idx, "npc/", npcColorByStageIdx, m_Ary_AB_Obstacle, m_Ary_GO_Obstacle, m_Ary_Filename_Obstacle);
+            P_LoadAB(p_idx, "npc/", modelName, m_Ary_AB_Obstacle, m_Ary_GO_Obstacle, m_Ary_Filename_Obstacle);
 
             var tf_model = m_Ary_GO_Obstacle[p_idx].transform;
-            tf_model.name = npcColorByStageIdx ;
+            tf_model.name = modelName ;
 
             // P_Init_Move_NPC must run before the traversal, because E_Node_NPC reads car.CM.name
             // for every node with a renderer.
