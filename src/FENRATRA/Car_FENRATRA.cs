@@ -300,9 +300,8 @@ namespace FENRATRA
                 // segment ("wheel_fl" gives "tail_fl"). It copies the wheel's local position and
                 // has no rotation.
                 tail = QUALARA.GO_QUALARA.New("tail_"+last, ary_tf[i].parent);
-                var v = ary_tf[i].localPosition;
                 tail.localEulerAngles = Vector3.zero;
-                tail.localPosition = v;
+                tail.localPosition = ary_tf[i].localPosition;
                 if ( sTail.Length > 0 ) sTail += ", ";
                 sTail += tail.name;
             }
@@ -954,8 +953,7 @@ namespace FENRATRA
             tf_model.name = model ;
 
             // The root name uses a 1-based index, so index 0 gives "Car_1".
-            model = "Car_" + (p_idx+1);
-            GameObject go = new GameObject(model);
+            GameObject go = new GameObject("Car_" + (p_idx+1));
             Transform  tf = go.transform;
             Car_FENRATRA    cr = go.AddComponent<Car_FENRATRA>();
             cr.m_CC = new CarCollision_FENRATRA();
@@ -1099,7 +1097,7 @@ namespace FENRATRA
         {
             CarMove_FENRATRA mover = null;
             try {
-                mover = p_tf.gameObject.GetComponent<CarMove_FENRATRA>() as CarMove_FENRATRA;
+                mover = p_tf.gameObject.GetComponent<CarMove_FENRATRA>();
             } catch (System.Exception ie) {
             }
             if ( null == mover ) {
