@@ -72,8 +72,7 @@ namespace FENRATRA
 				texSize = 512;
 				break;
 			}
-			RenderTextureFormat format = RenderTextureFormat.ARGB32;
-			RenderTexture renderTexture = new RenderTexture(texSize, texSize, 16, format);
+			RenderTexture renderTexture = new RenderTexture(texSize, texSize, 16, RenderTextureFormat.ARGB32);
 			// Destroys the previous sheet texture before a new one replaces it.
 			Term();
 			GRT.Attach();
@@ -84,37 +83,34 @@ namespace FENRATRA
 			int cellSize = texSize / 2;
 			int rowStep = texSize / 4;
 			int halfCell = cellSize / 2;
-			float startX = (float)(-(texSize / 2)) + (float)halfCell;
-			float startY = (float)(texSize / 2) - (float)rowStep;
+			float startX = -(texSize / 2) + halfCell;
+			float startY = texSize / 2 - rowStep;
 			// Rows sit 0.625 of a half sheet apart, e.g. 2048 gives a 1280 step while cells stay
 			// 1024 tall, so later rows overlap earlier ones.
-			rowStep = (int)((float)rowStep * 0.625f * 2f);
+			rowStep = (int)(rowStep * 0.625f * 2f);
 			for (int k = 0; k < list.Count; k++)
 			{
-				GameObject gameObject = GameObject.CreatePrimitive(PrimitiveType.Quad);
-				gameObject.name = "car_tex_" + k;
-				gameObject.layer = Sys.Env.Layer.GRT;
-				Collider component = gameObject.GetComponent<Collider>();
-				QUALARA.GO_QUALARA.Destroy(component);
+				GameObject quad = GameObject.CreatePrimitive(PrimitiveType.Quad);
+				quad.name = "car_tex_" + k;
+				quad.layer = Sys.Env.Layer.GRT;
+				QUALARA.GO_QUALARA.Destroy(quad.GetComponent<Collider>());
 				Material material = new Material(Shader.Find("Unlit/Texture"));
-				string dPath_T2D_File = "BCS/chara/Texture/character_0" + list[k];
-				material.mainTexture = QUALARA.T2D_QUALARA.Load_fromResources_inPkg(dPath_T2D_File);
-				Renderer renderer = gameObject.renderer;
-				renderer.material = material;
-				Transform transform = gameObject.transform;
-				Vector3 p_vec = new Vector3(cellSize, cellSize, 1f);
+				material.mainTexture = QUALARA.T2D_QUALARA.Load_fromResources_inPkg("BCS/chara/Texture/character_0" + list[k]);
+				quad.renderer.material = material;
+				Transform tf = quad.transform;
+				Vector3 scale = new Vector3(cellSize, cellSize, 1f);
 				// Each row sits 10 units closer to the camera, so a later row draws over the
 				// overlap of the row above.
-				Vector3 p_vec2 = new Vector3(startX + (float)(k % 2 * cellSize), startY - (float)(k / 2 * rowStep), -(k / 2 * 10));
+				Vector3 pos = new Vector3(startX + k % 2 * cellSize, startY - k / 2 * rowStep, -(k / 2 * 10));
 				// Model "4" fills only half a cell height and is shifted up a quarter cell.
 				if ("4" == list[k])
 				{
-					p_vec.y /= 2f;
-					p_vec2.y += texSize / 4 / 2;
+					scale.y /= 2f;
+					pos.y += texSize / 4 / 2;
 				}
-				transform.localScale = p_vec;
-				transform.localPosition = p_vec2;
-				m_List_GO.Add(gameObject);
+				tf.localScale = scale;
+				tf.localPosition = pos;
+				m_List_GO.Add(quad);
 			}
 			// One manual render is enough, since the result is copied straight into a Texture2D.
 			GRT.Cam.Render();
@@ -130,8 +126,7 @@ namespace FENRATRA
 			GRT.Cam.targetTexture = null;
 			for (int i = 0; i < m_List_GO.Count; i++)
 			{
-				Material material = m_List_GO[i].renderer.material;
-				QUALARA.GO_QUALARA.Destroy(material);
+				QUALARA.GO_QUALARA.Destroy(m_List_GO[i].renderer.material);
 				m_List_GO[i].renderer.material = null;
 				m_List_GO[i].renderer.enabled = false;
 				QUALARA.GO_QUALARA.Destroy(m_List_GO[i]);
@@ -175,7 +170,7 @@ namespace FENRATRA
 			// them again.
 			Vector2[] uvs = (Vector2[])mesh.uv.Clone();
 			int index = m_Dict_UV[p_name_go];
-			float offsetX = (float)(index % 2) * 0.5f;
+			float offsetX = index % 2 * 0.5f;
 			float offsetY;
 			switch (index / 2)
 			{
