@@ -80,7 +80,7 @@ namespace FENRATRA
 			// Half the texture size as orthographic size makes one world unit equal one pixel.
 			GRT.Cam.orthographicSize = texSize / 2;
 			GRT.Cam.transform.localPosition = new Vector3(0f, 0f, -100f);
-			int cellSize = texSize / 2;
+			int cellSize = texSize / SPLIT_HORI;
 			int rowStep = texSize / 4;
 			int halfCell = cellSize / 2;
 			float startX = -(texSize / 2) + halfCell;
@@ -101,7 +101,7 @@ namespace FENRATRA
 				Vector3 scale = new Vector3(cellSize, cellSize, 1f);
 				// Each row sits 10 units closer to the camera, so a later row draws over the
 				// overlap of the row above.
-				Vector3 pos = new Vector3(startX + k % 2 * cellSize, startY - k / 2 * rowStep, -(k / 2 * 10));
+				Vector3 pos = new Vector3(startX + k % SPLIT_HORI * cellSize, startY - k / SPLIT_HORI * rowStep, -(k / SPLIT_HORI * 10));
 				// Model "4" fills only half a cell height and is shifted up a quarter cell.
 				if ("4" == list[k])
 				{
@@ -170,9 +170,9 @@ namespace FENRATRA
 			// them again.
 			Vector2[] uvs = (Vector2[])mesh.uv.Clone();
 			int index = m_Dict_UV[p_name_go];
-			float offsetX = index % 2 * 0.5f;
+			float offsetX = index % SPLIT_HORI * 0.5f;
 			float offsetY;
-			switch (index / 2)
+			switch (index / SPLIT_HORI)
 			{
 			case 0:
 				offsetY = 0.5f;
