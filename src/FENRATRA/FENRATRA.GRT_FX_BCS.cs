@@ -28,9 +28,9 @@ namespace FENRATRA
 			GRT.TF_FX.localPosition = new Vector3(0f, 0f, -10f);
 			P_Load("fx_bonus_bottle_temp", -10f, -10.8f);
 			P_Load("fx_bonus_random_temp", -4f, -10.8f);
-			Transform transform = P_Load("fx_shield_temp", 4f, 9f);
-			FxGRT_BCS.adjustUV_Shield(transform);
-			FxTexMgr_BCS.LoadT2D_Shield(transform);
+			Transform shield = P_Load("fx_shield_temp", 4f, 9f);
+			FxGRT_BCS.adjustUV_Shield(shield);
+			FxTexMgr_BCS.LoadT2D_Shield(shield);
 		}
 
 		public static void Term()
@@ -44,7 +44,7 @@ namespace FENRATRA
 		/// </summary>
 		public static void Render()
 		{
-			bool flag = false;
+			bool skip = false;
 			switch (Requirement_BCS.Level)
 			{
 			case Requirement_BCS.HwLevel.High:
@@ -52,22 +52,22 @@ namespace FENRATRA
 			case Requirement_BCS.HwLevel.Medium:
 				if (m_Count % 2 != 0)
 				{
-					flag = true;
+					skip = true;
 				}
 				break;
 			default:
 				if (m_Count % 4 != 0)
 				{
-					flag = true;
+					skip = true;
 				}
 				break;
 			}
 			if (m_Count % 3 != 0)
 			{
-				flag = true;
+				skip = true;
 			}
 			m_Count++;
-			if (flag)
+			if (skip)
 			{
 				return;
 			}
