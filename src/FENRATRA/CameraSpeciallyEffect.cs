@@ -344,12 +344,11 @@ public class CameraSpeciallyEffect : MonoBehaviour, ICameraSpecliallyEffect {
 		}
 	}
 	/// <summary>
-	/// pro is a fraction: 0.25 gives Range(0,100) &lt; 25, so 25 of 100 values fire. The 100 is
-	/// missiledRotateAngle01, so changing it also changes these odds.
+	/// pro is a fraction: 0.25 gives Range(0,100) &lt; 25, so 25 of 100 values fire.
 	/// </summary>
 	bool CalculationProbability(float pro)
 	{
-		if (UnityEngine.Random.Range (0, 100) < pro * missiledRotateAngle01) {
+		if (UnityEngine.Random.Range (0, 100) < pro * 100) {
 			return true;
 		} 	else {
 			return false;
