@@ -17,9 +17,9 @@ namespace FENRATRA
 		/// Reparenting under /FX_SkidTail leaves the smoke in place when the car moves on.
 		/// </summary>
 		public void Detach() {
-			var t_tf_trainsTail = GO_QUALARA.Find("/FX_SkidTail");
+			var t_tf_skidTail = GO_QUALARA.Find("/FX_SkidTail");
 			m_Detached = true;
-			this.transform.parent = t_tf_trainsTail;
+			this.transform.parent = t_tf_skidTail;
 		}
 
 		void Update()
