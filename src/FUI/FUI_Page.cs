@@ -168,7 +168,7 @@ namespace FUI
 				// 組件的 p_parent 是 null
 				var v_fui = FUI_Base.Create(v_type, v_ch, transform, p_mgr);
 				v_fui.parseInfo(v_ch);
-				P_dddChild(v_fui);
+				P_addChild(v_fui);
 
 				// A child with a host named in XML is linked now if the host is already in m_Dict.
 				// Otherwise it is queued until all siblings exist, so a child listed before its
@@ -194,7 +194,7 @@ namespace FUI
 						v_fui.CloneData.Index = i_clone;
 
 						var v_new = v_fui.Clone(v_type, v_fui.CloneData, transform, p_mgr);
-						P_dddChild(v_new);
+						P_addChild(v_new);
 						i_clone++;
 					}
 				}
@@ -219,7 +219,7 @@ namespace FUI
 			}
 		}
 
-		private void P_dddChild(FUI_Base p_val)
+		private void P_addChild(FUI_Base p_val)
 		{
 			// Keeps the first widget with a given name. Later duplicates, including clones with
 			// the same name, are logged and left out of m_Dict, and their Page is never set.
