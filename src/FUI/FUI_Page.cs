@@ -608,8 +608,8 @@ namespace FUI
 			return new MeshCreation()
 			{
 				GO = transform.gameObject,
-				Canvas_W = 0 == Page.Canvas_W ? 1920 : Page.Canvas_W,
-				Canvas_H = 0 == Page.Canvas_H ? 1080 : Page.Canvas_H,
+				Canvas_W = 0 == Page.Canvas_W ? UI_Cfg.Canvas_W : Page.Canvas_W,
+				Canvas_H = 0 == Page.Canvas_H ? UI_Cfg.Canvas_H : Page.Canvas_H,
 
 				Map = m_Map,
 				Z = p_z,
