@@ -689,13 +689,12 @@ namespace FUI
 			// overrides whatever the texture lookup gave for it.
 			if (Flip13_U || Flip13_V)
 			{
-				Rect_QUALARA v_rc0 = (Rect_QUALARA)v_ary[0][0].Raw;
-				Rect_QUALARA v_rc = (Rect_QUALARA)v_rc0.Raw;
+				Rect_QUALARA v_rc = (Rect_QUALARA)v_ary[0][0].Raw;
 				if (Flip13_U) v_rc.flipH();
 				if (Flip13_V) v_rc.flipV();
 				// It runs before the vertical mirror, so a V-mirror flag also flips this derived
 				// piece.
-				v_ary[2][0] = (Rect_QUALARA)v_rc.Raw;
+				v_ary[2][0] = v_rc;
 			}
 
 			// Tweak, Upside
@@ -789,8 +788,7 @@ namespace FUI
 
 			// The second piece is always the first one mirrored horizontally. It is taken after
 			// the V mirror, so it carries that flip too.
-			Rect_QUALARA v_rc0 = (Rect_QUALARA)v_ary[0][0].Raw;
-			Rect_QUALARA v_rc = (Rect_QUALARA)v_rc0.Raw;
+			Rect_QUALARA v_rc = (Rect_QUALARA)v_ary[0][0].Raw;
 			v_rc.flipH();
 			if (Flip21_V) v_rc.flipV();
 			v_ary[0][1] = v_rc;
@@ -882,18 +880,17 @@ namespace FUI
 				{
 					Rect_QUALARA v_rc = (Rect_QUALARA)v_aa[0][i].Raw;
 					v_rc.flipH();
-					v_aa[0][i] = (Rect_QUALARA)v_rc.Raw;
+					v_aa[0][i] = v_rc;
 				}
 			}
 
 			if (Flip31_H || Flip31_V)
 			{
-				Rect_QUALARA v_rc0 = (Rect_QUALARA)v_aa[0][0].Raw;
-				Rect_QUALARA v_rc = (Rect_QUALARA)v_rc0.Raw;
+				Rect_QUALARA v_rc = (Rect_QUALARA)v_aa[0][0].Raw;
 				if (Flip31_H) v_rc.flipH();
 				if (Flip31_V) v_rc.flipV();
 				// The right end is rebuilt from the (possibly swapped) left end.
-				v_aa[0][2] = (Rect_QUALARA)v_rc.Raw;
+				v_aa[0][2] = v_rc;
 			}
 
 			// Tweak, Upside
@@ -1005,7 +1002,6 @@ namespace FUI
 		{
 			// ATT: 邊框長度 = mesh 最長 - mesh 最短
 
-			int v_width;
 			int v_min = int.MaxValue;
 			int v_max = int.MinValue;
 
@@ -1027,9 +1023,7 @@ namespace FUI
 				v_min = Mathf.Min(v_min, (int)v_verts[i].x);
 			}
 
-			v_width = v_max - v_min;
-
-			return v_width;
+			return v_max - v_min;
 		}
 
 		static private Vector3 P_createQuad_31(MeshCreation p_mc)
