@@ -31,10 +31,10 @@ namespace FENRATRA
         private const int bearBoosAre = 2;
         public static bool canShoot;
         private static int aiShootedTimes;
-        public static Shoot_BCS.ShootAI apeDoctor;
+        public static ShootAI apeDoctor;
         private static int apeBlood;
         private static float apeBestTime;
-        public static Shoot_BCS.ShootAI bearBoos;
+        public static ShootAI bearBoos;
         private static int bearBlood;
         private static float bearBestTime;
         public static int charaSelectCurrent;
@@ -46,14 +46,14 @@ namespace FENRATRA
         public static float hitslevel01 = 0.7f;
         public static float hitslevel02 = 1f;
         public static bool isMissiled;
-        public static Shoot_BCS.ShootAI oneEar;
+        public static ShootAI oneEar;
         private static int earBlood;
         private static float oneBestTime;
         private static float playerUseTime;
         private static int playerShootTimes;
         public static int playerPC;
         public static int playercountTime;
-        public static Shoot_BCS.PlayType playType;
+        public static PlayType playType;
         /// <summary>
         /// Free attempts per opponent per day; attempts beyond this are bought for timesPrice jade
         /// each.
@@ -65,7 +65,7 @@ namespace FENRATRA
         private static Dictionary<string, int> la = null;
         private static Dictionary<string, int> lb = null;
         public static int uiAiIndex = 0;
-        private static Shoot_BCS.ShootAI gameAI;
+        private static ShootAI gameAI;
         public static int useTimelevel01 = 30;
         public static int useTimelevel02 = 15;
         public static int useTimelevel02_ape = 25;
@@ -82,7 +82,7 @@ namespace FENRATRA
                 (!Player_BCS.me.Role[6].Usable ? 3 : 6);
         }
 
-        public static Shoot_BCS.ShootAI GameAI
+        public static ShootAI GameAI
         {
             get =>
                 gameAI;
@@ -131,7 +131,7 @@ namespace FENRATRA
         {
             get
             {
-                oneBestTime = Perfs_BCS.GetFloat("shootOneearbesttime");
+                oneBestTime = Perfs_BCS.GetFloat(shootOneearBestTime);
                 return oneBestTime;
             }
             set
@@ -151,7 +151,7 @@ namespace FENRATRA
                 {
                     oneBestTime = value;
                 }
-                Perfs_BCS.SetFloat("shootOneearbesttime", oneBestTime);
+                Perfs_BCS.SetFloat(shootOneearBestTime, oneBestTime);
             }
         }
 
@@ -159,7 +159,7 @@ namespace FENRATRA
         {
             get
             {
-                bearBestTime = Perfs_BCS.GetFloat("shootBearboosbesttime");
+                bearBestTime = Perfs_BCS.GetFloat(shootBearboosBestTime);
                 return bearBestTime;
             }
             set
@@ -179,7 +179,7 @@ namespace FENRATRA
                 {
                     bearBestTime = value;
                 }
-                Perfs_BCS.SetFloat("shootBearboosbesttime", bearBestTime);
+                Perfs_BCS.SetFloat(shootBearboosBestTime, bearBestTime);
             }
         }
 
@@ -187,7 +187,7 @@ namespace FENRATRA
         {
             get
             {
-                apeBestTime = Perfs_BCS.GetFloat("shootApedoctorbesttime");
+                apeBestTime = Perfs_BCS.GetFloat(shootApedoctorBestTime);
                 return apeBestTime;
             }
             set
@@ -207,7 +207,7 @@ namespace FENRATRA
                 {
                     apeBestTime = value;
                 }
-                Perfs_BCS.SetFloat("shootApedoctorbesttime", apeBestTime);
+                Perfs_BCS.SetFloat(shootApedoctorBestTime, apeBestTime);
             }
         }
 
@@ -215,42 +215,42 @@ namespace FENRATRA
         /// Index 0, 1 and 2 select OneEar, BearBoos and ApeDoctor. Any other index is ignored here
         /// and reads as 0 in GetBestTime.
         /// </summary>
-        public static void SaveBestTime(int index, float values)
+        public static void SaveBestTime(int index, float time)
         {
             switch (index)
             {
                 case 0:
-                    mOneBestTime = values;
+                    mOneBestTime = time;
                     break;
 
                 case 1:
-                    mBearBestTime = values;
+                    mBearBestTime = time;
                     break;
 
                 case 2:
-                    mApeBestTime = values;
+                    mApeBestTime = time;
                     break;
             }
         }
 
         public static float GetBestTime(int index)
         {
-            float num = 0f;
+            float time = 0f;
             switch (index)
             {
                 case 0:
-                    num = mOneBestTime;
+                    time = mOneBestTime;
                     break;
 
                 case 1:
-                    num = mBearBestTime;
+                    time = mBearBestTime;
                     break;
 
                 case 2:
-                    num = mApeBestTime;
+                    time = mApeBestTime;
                     break;
             }
-            return num;
+            return time;
         }
 
         /// <summary>
@@ -470,7 +470,7 @@ namespace FENRATRA
         private static void LoadBlackCat()
         {
             charaSelectCurrent = Player_BCS.me.Data.Selected;
-            Player_BCS.me.Data.Selected = 3;
+            Player_BCS.me.Data.Selected = blackCatIndex;
         }
 
         public static void RecoveryChara()
@@ -587,11 +587,11 @@ namespace FENRATRA
         {
             CarMove_FENRATRA.User.SlopeGameOver();
             Transform parent = CarMove_FENRATRA.User.transform;
-            Transform transform1 = GO_QUALARA.New("CameraControl", parent);
-            transform1.localPosition = Vector3.zero;
-            transform1.localEulerAngles = Vector3.zero;
-            transform1.localScale = Vector3.one;
-            transform1.gameObject.AddComponent<ShootEndCameras>();
+            Transform cameraControl = GO_QUALARA.New("CameraControl", parent);
+            cameraControl.localPosition = Vector3.zero;
+            cameraControl.localEulerAngles = Vector3.zero;
+            cameraControl.localScale = Vector3.one;
+            cameraControl.gameObject.AddComponent<ShootEndCameras>();
         }
 
         public static void Init()
