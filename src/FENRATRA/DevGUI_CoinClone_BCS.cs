@@ -55,7 +55,7 @@ namespace FENRATRA
 			if (GUILayout.Button("- 1", GUILayout.Height(height)))
 				--m_Count;
 			if (m_Count < m_CountMin) m_Count = m_CountMin;
-			GUILayout.Button((m_Count) + (null == CoinGroup ? string.Empty : " (" + CoinGroup.name + ")"), GUILayout.Height(height));
+			GUILayout.Button(m_Count + (null == CoinGroup ? string.Empty : " (" + CoinGroup.name + ")"), GUILayout.Height(height));
 			if (GUILayout.Button("+ 1", GUILayout.Height(height)))
 				++m_Count;
 			if (m_Count > m_CountMax) m_Count = m_CountMax;
@@ -65,7 +65,7 @@ namespace FENRATRA
 			// The spacing floor is Default_Space, not zero: from 0.08, "- 0.01" snaps back to
 			// 0.08.
 			if (m_Space < Default_Space) m_Space = Default_Space;
-			GUILayout.Button((m_Space) + (null == CoinGroup ? string.Empty : " (" + CoinGroup.name + ")"), GUILayout.Height(height));
+			GUILayout.Button(m_Space + (null == CoinGroup ? string.Empty : " (" + CoinGroup.name + ")"), GUILayout.Height(height));
 			if (GUILayout.Button("+ 0.01", GUILayout.Height(height)))
 				m_Space += 0.01f;
 			if (m_Space > 0.5f) m_Space = 0.5f;
@@ -77,8 +77,8 @@ namespace FENRATRA
 			// every repaint.
 			if ((oCount != m_Count || oSpace != m_Space) && null != CoinGroup)
 			{
-				CoinGroup.Config.CloneCount = DevGUI_CoinClone_BCS.Value;
-				CoinGroup.Config.CloneSpace = DevGUI_CoinClone_BCS.Space;
+				CoinGroup.Config.CloneCount = Value;
+				CoinGroup.Config.CloneSpace = Space;
 				CoinGroup.Apply(false, false, false);
 			}
 		}

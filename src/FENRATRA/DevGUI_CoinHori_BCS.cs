@@ -59,7 +59,7 @@ namespace FENRATRA
 			// Applies only on change and only when a group is set.
 			if (oHori != m_Hori && null != CoinGroup)
 			{
-				CoinGroup.Config.Horizontal = DevGUI_CoinHori_BCS.Value;
+				CoinGroup.Config.Horizontal = Value;
 				CoinGroup.Apply(false, false, false);
 			}
 		}

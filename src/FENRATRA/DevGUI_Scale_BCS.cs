@@ -16,7 +16,7 @@ namespace FENRATRA
 		/// </summary>
 		protected override void P_drawWnd(int p_id)
 		{
-			float o = m_Scale;
+			float oScale = m_Scale;
 
 			var height = Screen.height / 6;
 			var opt = new GUILayoutOption[] { GUILayout.Height(height) };
@@ -26,7 +26,7 @@ namespace FENRATRA
 			if (GUILayout.Button("- 0.005", opt))
 				m_Scale -= 0.005f;
 			if (m_Scale < m_ScaleMin) m_Scale = m_ScaleMin;
-			GUILayout.Button(m_Scale + (string.Empty), opt);
+			GUILayout.Button(m_Scale + string.Empty, opt);
 			if (GUILayout.Button("+ 0.005", opt))
 				m_Scale += 0.005f;
 			if (GUILayout.Button("+ 0.05", opt))
@@ -35,7 +35,7 @@ namespace FENRATRA
 			GUILayout.EndHorizontal();
 			
 			// Written only when the value changed, and only if a user car exists.
-			if (o != m_Scale && null != Car_FENRATRA.User)
+			if (oScale != m_Scale && null != Car_FENRATRA.User)
 				Car_FENRATRA.User.transform.localScale = new Vector3(m_Scale, m_Scale, m_Scale);
 			P_Draw_Common(height);
 		}

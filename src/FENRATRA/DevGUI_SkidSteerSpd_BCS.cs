@@ -24,7 +24,7 @@ namespace FENRATRA
 			if (GUILayout.Button("- 1", GUILayout.Height(height)))
 				--m_Spd;
 			if (m_Spd < m_SpdMin) m_Spd = m_SpdMin;
-			GUILayout.Button(m_Spd + (string.Empty), GUILayout.Height(height));
+			GUILayout.Button(m_Spd + string.Empty, GUILayout.Height(height));
 			if (GUILayout.Button("+ 1", GUILayout.Height(height)))
 				++m_Spd;
 			if (GUILayout.Button("+ 10", GUILayout.Height(height)))

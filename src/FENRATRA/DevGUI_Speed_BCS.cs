@@ -31,7 +31,7 @@ namespace FENRATRA
 			if (GUILayout.Button("- 1", GUILayout.Height(height)))
 				--m_Speed;
 			if (m_Speed < m_SpeedMin) m_Speed = m_SpeedMin;
-			GUILayout.Button(m_Speed + (string.Empty), GUILayout.Height(height));
+			GUILayout.Button(m_Speed + string.Empty, GUILayout.Height(height));
 			if (GUILayout.Button("+ 1", GUILayout.Height(height)))
 				++m_Speed;
 			if (GUILayout.Button("+ 10", GUILayout.Height(height)))

@@ -23,7 +23,7 @@ namespace FENRATRA
 			if (GUILayout.Button("- 1", GUILayout.Height(height)))
 				--m_Rot;
 			if (m_Rot < m_RotMin) m_Rot = m_RotMin;
-			GUILayout.Button(m_Rot + (string.Empty), GUILayout.Height(height));
+			GUILayout.Button(m_Rot + string.Empty, GUILayout.Height(height));
 			if (GUILayout.Button("+ 1", GUILayout.Height(height)))
 				++m_Rot;
 			if (GUILayout.Button("+ 10", GUILayout.Height(height)))
