@@ -19,7 +19,7 @@ namespace FENRATRA
 			UI3D.UnlockChase.Show();
 			UI3D.UnlockChase.Img.Font_Chase.Hide();
 			UI3D.UnlockChase.Img.Font_Deposer.Hide();
-			p_state = p_chase;
+			m_Chase = p_chase;
 			if (p_chase)
 				UI3D.UnlockChase.Img.Font_Chase.Show();
 			else
@@ -41,7 +41,7 @@ namespace FENRATRA
 		public static void E_Click_No(QUALARA.UICore.Clickable p_tgt)
 		{
 			P_Cleanup();
-			if (p_state)
+			if (m_Chase)
 			{
 				UIEV_Main.mSuccess13 = UIEV_Main.Success13.Over;
 			}
@@ -62,7 +62,7 @@ namespace FENRATRA
 		#endregion
 
 		#region 功能函式
-		private static bool p_state;
+		private static bool m_Chase;
 		private static void P_Cleanup()
 		{
 			isActive = false;
