@@ -48,10 +48,10 @@ namespace FENRATRA
 				// Cleared before the rebuild so the next read reuses the array.
 				Dirty_Cloned = false;
 				var lst = new List<Bonus_CoinGroup_BCS>();
-				foreach(Transform tf1 in TF_Container_Cloned){
+				foreach(Transform tfGroup in TF_Container_Cloned){
 					// Groups sit two levels below the container.
-					foreach(Transform tf2 in tf1)
-						lst.Add(tf2.GetComponent<Bonus_CoinGroup_BCS>());
+					foreach(Transform tfClone in tfGroup)
+						lst.Add(tfClone.GetComponent<Bonus_CoinGroup_BCS>());
 				}
 				m_Ary_Cloned = lst.ToArray();
 				return m_Ary_Cloned;
@@ -65,8 +65,8 @@ namespace FENRATRA
 				foreach(var cg in Ary_Group){
 					// Gap between the car and the group's edge, e.g. center 50 away with radius 35
 					// gives 15, which is under 20, so the group is picked.
-					var k = (cg.Center - Car_FENRATRA.User.transform.position).magnitude - cg.Radius;
-					if(20 > k){
+					var dist = (cg.Center - Car_FENRATRA.User.transform.position).magnitude - cg.Radius;
+					if(20 > dist){
 						candidate = cg;
 						break;
 					}
@@ -82,13 +82,13 @@ namespace FENRATRA
 		}
 		
 		public static Bonus_CoinGroup_BCS Load(iXmlNode_QUALARA p_xn){
-			var goPrnt = GO_QUALARA.Find("/Bonus/Bonus_Coin/");
+			var tfPrnt = GO_QUALARA.Find("/Bonus/Bonus_Coin/");
 			// The manager is attached on the first load only.
 			if(null == Instance)
-				Instance = goPrnt.gameObject.AddComponent<Bonus_CoinMgr_BCS>();
+				Instance = tfPrnt.gameObject.AddComponent<Bonus_CoinMgr_BCS>();
 
 			var name = p_xn.attr("name");
-			var cg = Bonus_CoinGroup_BCS.Create(name, goPrnt);
+			var cg = Bonus_CoinGroup_BCS.Create(name, tfPrnt);
 			p_xn.traversalChildren(P_Load, cg);
 			cg.Apply(false, true, false);
 
@@ -121,8 +121,7 @@ namespace FENRATRA
 				cg.Config.Reverse = Xml_QUALARA.parseText_Bool(p_xn);
 				break;
 			case "id":
-				var r = p_xn.text();
-				cg.Load(r);
+				cg.Load(p_xn.text());
 				break;
 			}
 			
