@@ -36,7 +36,7 @@ public interface iXmlWriter_QUALARA {
 	
 	//-------------------------------------------------------------------
 	// mainte
-		void		text(		string			p_name );
+		void		text(		string			p_val );
 	//-------------------------------------------------------------------
 	// à¹	
 	string	ToString();
