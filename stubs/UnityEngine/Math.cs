@@ -307,13 +307,13 @@ namespace UnityEngine
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
 			smoothTime = Max(0.0001f, smoothTime);
-			float num = 2f / smoothTime, x = num * deltaTime;
+			float omega = 2f / smoothTime, x = omega * deltaTime;
 			float e = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
 			float d = current - target, orig = target, maxD = maxSpeed * smoothTime;
 			d = Clamp(d, -maxD, maxD);
 			target = current - d;
-			float t = (currentVelocity + num * d) * deltaTime;
-			currentVelocity = (currentVelocity - num * t) * e;
+			float t = (currentVelocity + omega * d) * deltaTime;
+			currentVelocity = (currentVelocity - omega * t) * e;
 			float r = target + (d + t) * e;
 			if (orig - current > 0f == r > orig) { r = orig; currentVelocity = (r - orig) / deltaTime; }
 			return r;
