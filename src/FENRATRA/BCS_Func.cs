@@ -11,7 +11,7 @@ public delegate float	D_CheckWait();
 
 public interface ICameraSpecliallyEffect
 {
-	void BoostCameraEffect(float m_BoostTime);
+	void BoostCameraEffect(float p_boostTime);
 	/// <summary>
 	/// Takes the countdown camera settings with a position and Euler rotation.
 	/// </summary>

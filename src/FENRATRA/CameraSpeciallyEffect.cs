@@ -620,14 +620,14 @@ public class CameraSpeciallyEffect : MonoBehaviour, ICameraSpecliallyEffect {
 	}
 	#endregion
 	//调用变焦光圈入口
-	public void BoostCameraEffect(float m_BoostTime)
+	public void BoostCameraEffect(float p_boostTime)
 	{
 		// A new boost replaces the running one, so two coroutines never drive fieldOfView and
 		// m_MoveSpeed at once.
 		if (boostCoroutine != null) {
 			StopCoroutine (boostCoroutine);
 		}
-		boostTime = m_BoostTime;
+		boostTime = p_boostTime;
 		boostCoroutine = StartCoroutine(BoostCamEff());
 	}
 	//变焦光圈
